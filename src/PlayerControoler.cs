@@ -386,7 +386,7 @@ public class PlayerControoler : MonoBehaviour {
 				abirtyBunasNum = GlobalParam.abirtyBunas[2]/100f*(GlobalParam.abirtyBunas[41]/100f);
 			}
 			double atk4 = atk*(1f+abirtyBunasNum+GlobalParam.abirtyBunas[38]/100f);
-								characterControoler.DoAttack (-1, atk4, effectID);
+								characterControoler.DoAttack (-1, atk4, effectID, -1, false);
 						}
 				}
 	}

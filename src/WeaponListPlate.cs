@@ -364,7 +364,7 @@ public class WeaponListPlate : MonoBehaviour {
 				   ItemData.WeaponDatas[PlayerPrefs.GetInt ("WeponNum"),4]==-1){
 					//金貨の消費
 					GlobalParam.haveGem = GlobalParam.haveGem - needGold;
-					PlayerPrefs.SetString ("HaveGold", GlobalParam.haveGem.ToString ());
+					PlayerPrefs.SetInt ("HaveGem", GlobalParam.haveGem);
 
 
 
@@ -398,7 +398,7 @@ public class WeaponListPlate : MonoBehaviour {
 				}else if(CheckNextWeapon()){
 					//金貨の消費
 					GlobalParam.haveGem = GlobalParam.haveGem - needGold;
-					PlayerPrefs.SetString ("HaveGold", GlobalParam.haveGem.ToString ());
+					PlayerPrefs.SetInt ("HaveGem", GlobalParam.haveGem);
 					
 
 
@@ -448,7 +448,7 @@ public class WeaponListPlate : MonoBehaviour {
 			case 1:
 				//金貨の消費
 				GlobalParam.haveGem = GlobalParam.haveGem - needGold;
-				PlayerPrefs.SetString ("HaveGold", GlobalParam.haveGem.ToString ());
+				PlayerPrefs.SetInt ("HaveGem", GlobalParam.haveGem);
 
 				//スキルレベルの更新
 				PlayerPrefs.SetInt("WeaponAbirty"+ID,PlayerPrefs.GetInt("WeaponAbirty"+ID)+1);
