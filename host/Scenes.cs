@@ -295,7 +295,9 @@ namespace Host
 			// the menu and its windows
 			gc.menuOpenButton = Btn(null, gc, "OpenMenuWindow").gameObject;
 			var menu = gc.menuWindow = Go("menuWindow", null, false);
-			menu.AddComponent<TweenPosition>();
+			var slide = menu.AddComponent<TweenPosition>();	// slides up from below the screen in the 0.5 s CloseMenuWindow waits
+			slide.from = new Vector3(0, -400, 0);
+			slide.duration = 0.5f;
 			gc.menuButton = new[] { "OpenUnitWindow", "OpenWeaponWindow", "OpenPetWindow", "OpenItemGatyaWindow", "OpenPlayerSkillWindow", "OpenMissionWindow", "OpenParkWindow" }
 				.Select(m => Btn(menu, gc, m)).ToArray();
 			Btn(menu, gc, "CloseMenuWindow");

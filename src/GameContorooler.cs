@@ -1112,6 +1112,7 @@ public class GameContorooler : MonoBehaviour
 				StartCoroutine("BurstCount");
 				// The recharge loop stops while the boost is running, so the pool only drains.
 				StopCoroutine("BurstRechageCount");
+				CancelInvoke("StartBurstRetyage");
 				
 				BurstFlg = true;
 				if(GlobalParam.langage ==0)

@@ -97,7 +97,7 @@ public class ItemPlate : MonoBehaviour {
 
 		setting.playerControoler.GetComponent<AvaterBuilder>().AverterShow();
 		unitDetealWindow.setting.soundController.SoundPlay(1);
-		unitDetealWindow.ShowUnitDetealWindow();
 		setting.playerControoler.GetPlayerState();
+		unitDetealWindow.ShowUnitDetealWindow();
 	}
 }
