@@ -247,7 +247,7 @@ public class GameContorooler : MonoBehaviour
 					BurstButtonLabel.text = "加速开\n" + ((int)GlobalParam.burstTime /60).ToString("D2") + ":" + ((int)GlobalParam.burstTime %60).ToString("D2");
 				}
 				
-				GlobalParam.enemyAttackFlg = true;
+				GlobalParam.enemyAttackFlg = false;
 				
 				burstButtonObj.GetComponent<UIButton>().defaultColor = setting.ButtonActiveColor;
 			}

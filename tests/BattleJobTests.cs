@@ -101,8 +101,10 @@ public class BattleJobTests {
 		Assert.Equal(gold.ToString(), PlayerPrefs.GetString("HaveGold"));
 		Assert.Equal(GlobalParam.NumChangeString(gold), Label("getGoldLabel"));
 		Assert.Equal(30, HP());	// the next enemy
+		long taps = long.Parse(PlayerPrefs.GetString("GiftMissonProgress0")) + GlobalParam.tapCount;
+		Assert.True(taps >= 2);
 		Play.Wait(3);
-		Assert.True(long.Parse(PlayerPrefs.GetString("GiftMissonProgress0")) > 2);	// taps counted by the save
+		Assert.Equal(taps, long.Parse(PlayerPrefs.GetString("GiftMissonProgress0")));	// taps counted by the save
 		Assert.Equal("", Play.Errors());
 	}
 
@@ -222,6 +224,21 @@ public class BattleJobTests {
 		Game.Boot(Environment.GetEnvironmentVariable("TAPBATTLE_PREFS"));
 		Play.Wait(0.2f);
 		Assert.Equal("加速\n05:00", Label("BurstButtonLabel"));
+		Assert.Equal("", Play.Errors());
+	}
+
+	[Fact]
+	public void BoostGoesOnAcrossTheFifthStageReload()
+	{
+		Play.Player(false, ("GiftMissonProgress9", 1), ("BurstTime", 60f));
+		Play.Wait(0.2f);
+		Game.Click("BurstButton");
+		Assert.False(GlobalParam.enemyAttackFlg);
+		Application.LoadLevel("Dungeon");	// as BattleControoler does after every 5th stage
+		Play.Wait(0.2f);
+		Assert.Equal(2.5f, Time.timeScale);
+		Assert.StartsWith("加速开", Label("BurstButtonLabel"));
+		Assert.False(GlobalParam.enemyAttackFlg);	// the enemies still hold their blows
 		Assert.Equal("", Play.Errors());
 	}
 
