@@ -13,7 +13,7 @@ public class BattleJobTests {
 	static void Taps(int n, float gap = 0.35f) { for (int i = 0; i < n; i++) { Game.Tap(); Play.Wait(gap); } }
 	static double HP(int i = 0) => Set.enemyControoler[i] == null ? -1 : Set.enemyControoler[i].HP;
 	static int Kills => PlayerPrefs.GetInt("GiftMissonProgress1");
-	static bool Hurt(int kills) => HP() < Set.enemyControoler[0].MaxHP || Kills > kills;
+	static bool Hurt(int kills) => Kills > kills || HP() < Set.enemyControoler[0].MaxHP;	// a beaten enemy leaves slot 0 empty until the next one
 	static bool Down => Game.Find<PlayerControoler>().avatar.GetCurrentAnimatorStateInfo(0).IsName("Down");
 	// waits for an enemy to wind up a blow; the swipe that meets it (left blocks red, down dodges blue)
 	static string Blow()
@@ -79,7 +79,7 @@ public class BattleJobTests {
 	[Fact]
 	public void Job03_TapBattle()
 	{
-		Play.Player(true, ("EnemyAttackFlg", 1));
+		Play.Player(true, ("EnemyAttackFlg", 1), ("MasterAbrtyiNum13", -120));	// no criticals (armour row 8 adds 20)
 		Play.Wait(1.5f);
 		Assert.Equal("点击进行攻击", Label("TextLabel"));	// tutorial 0
 		Game.Tap(); Play.Wait(0.5f);
@@ -89,7 +89,7 @@ public class BattleJobTests {
 		Play.Wait(0.2f);
 		Game.Tap(); Play.Wait(0.35f);
 		double hit = 30 - HP(), atk = Game.Find<PlayerControoler>().ATK;
-		Assert.True(hit == atk || hit == 4 * atk, "hit " + hit);	// or a critical (x4)
+		Assert.Equal(atk, hit);
 		Assert.True(Sees("text DamageText(Clone): " + GlobalParam.NumChangeString(hit)));
 		Assert.Equal("压制 0%", Label("bossApperBarLabel"));
 		for (int i = 0; i < 30 && Kills == 0; i++) Taps(1);

@@ -69,7 +69,7 @@ public class WindowJobTests
 	[Fact]
 	public void Job08_Tutorial1_TheFirstAffordableLevelUpOpensTheMenu()
 	{
-		Play.Player(true, ("TrainingTyutorealFlg0", 1), ("EnemyAttackFlg", 1));
+		Play.Player(true, ("TrainingTyutorealFlg0", 1), ("EnemyAttackFlg", 1), ("MasterAbrtyiNum21", -200));	// no stone: its tutorial would block this one
 		Play.Wait(1);
 		C("OpenMenuWindow");
 		Assert.False(S.gameControoler.menuWindow.activeSelf);
@@ -264,8 +264,8 @@ public class WindowJobTests
 	[Fact]
 	public void Job13_MiniDragonFightsLevelsAndIsRenamed()
 	{
-		// no criticals (bonuses 30 and 13, the strike rolls as a player blow): damage is exactly the attack
-		Start(("ClearDansion", 9), ("GiftMissonProgress8", 9), ("EnemyAttackFlg", 1), ("PlayerSkill0", 1), ("MasterAbrtyiNum30", -100), ("MasterAbrtyiNum13", -100), ("HaveGold", "5000"));
+		// no criticals (bonuses 30 and 13 + 20 from armour row 8, the strike rolls as a player blow): damage is exactly the attack
+		Start(("ClearDansion", 9), ("GiftMissonProgress8", 9), ("EnemyAttackFlg", 1), ("PlayerSkill0", 1), ("MasterAbrtyiNum30", -100), ("MasterAbrtyiNum13", -120), ("HaveGold", "5000"));
 		var e = S.enemyControoler;
 		for (int i = 0; i < 200 && (e[1] == null || e[1].HP == e[1].MaxHP); i++) Play.Wait(0.1f);
 		// five bites of 20 on the first enemy, then the sixth strikes all for 20 x 6
@@ -398,8 +398,8 @@ public class WindowJobTests
 	[Fact]
 	public void Job16_PerksSpendPoints()
 	{
-		// no criticals (bonus 13): a blow shows exactly its damage
-		Start(("ParkPoint", 500), ("Abirty1", 1), ("GiftMissonProgress9", 1), ("BurstTime", 0f), ("MasterAbrtyiNum13", -100), ("EnemyAttackFlg", 1));
+		// no criticals (bonus 13 + 20 from armour row 8): a blow shows exactly its damage
+		Start(("ParkPoint", 500), ("Abirty1", 1), ("GiftMissonProgress9", 1), ("BurstTime", 0f), ("MasterAbrtyiNum13", -120), ("EnemyAttackFlg", 1));
 		C("OpenMenuWindow", "OpenParkWindow");
 		double gold = GetState.GetDefaltGetSoul(0, 0) * 100;
 		Assert.Equal("得到 [ffee88]" + GlobalParam.NumChangeString(gold) + "[-] 金币", L("ParkPlate0/ParkText"));
