@@ -54,6 +54,8 @@ public class MagicIcon : MonoBehaviour {
 			GlobalParam.magicRetyageTime[ID] = SkillData.MagicDatas[ID,2] - time;
 		}
 		retyageLabel.gameObject.SetActive(true);
+		// A countdown already running (a later cast reopens the window) is restarted, not doubled.
+		StopCoroutine("Retyage");
 		StartCoroutine("Retyage");
 	}
 

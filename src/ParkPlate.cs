@@ -246,7 +246,13 @@ public class ParkPlate : MonoBehaviour {
 			
 		case 4:// 加速時間強回復
 			// The refill is 300 plus the abirtyBunas[36] bonus. The recovery start time is reset
-			// as well.
+			// as well, and an empty pool's button is turned back on, as BurstRechageCount does.
+			if(GlobalParam.burstTime <= 0){
+				UIButton burstButton = parkWindowControoler.setting.gameControoler.burstButtonObj;
+				burstButton.enabled = true;
+				burstButton.defaultColor = parkWindowControoler.setting.ButtonEnableColor;
+				burstButton.GetComponentInChildren<UILabel>().color = parkWindowControoler.setting.ButtonEnableColor;
+			}
 			GlobalParam.burstTime = 300 + GlobalParam.abirtyBunas[36];
 			PlayerPrefs.SetFloat("BurstTime", GlobalParam.burstTime);
 			

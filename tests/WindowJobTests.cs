@@ -330,6 +330,10 @@ public class WindowJobTests
 			Assert.False(B("MagicIcon" + i + ".DoMagic"));
 			Assert.NotNull(L("MagicIcon" + i + "/retyageLabel"));
 		}
+		// later casts leave the fire's countdown at one tick a tick
+		float left = float.Parse(L("MagicIcon0/retyageLabel"));
+		Play.Wait(2);
+		Assert.InRange(float.Parse(L("MagicIcon0/retyageLabel")), left - 2.2f, left - 1.8f);
 		Assert.True(S.enemyControoler.Sum(x => x == null ? 0 : x.HP) < hp);
 		Assert.True(GlobalParam.buffTime > 0 && GlobalParam.goldUpTime > 0 && GlobalParam.PetBustBunasTime > 0);
 		Reboot();
@@ -400,6 +404,7 @@ public class WindowJobTests
 	{
 		// no criticals (bonus 13 + 20 from armour row 8): a blow shows exactly its damage
 		Start(("ParkPoint", 500), ("Abirty1", 1), ("GiftMissonProgress9", 1), ("BurstTime", 0f), ("MasterAbrtyiNum13", -120), ("EnemyAttackFlg", 1));
+		Assert.False(B("BurstButton"));
 		C("OpenMenuWindow", "OpenParkWindow");
 		double gold = GetState.GetDefaltGetSoul(0, 0) * 100;
 		Assert.Equal("得到 [ffee88]" + GlobalParam.NumChangeString(gold) + "[-] 金币", L("ParkPlate0/ParkText"));
@@ -413,6 +418,8 @@ public class WindowJobTests
 		Assert.True(PlayerPrefs.HasKey("DamageBurstTime") && PlayerPrefs.HasKey("AutoACounterTime"));
 		Assert.Equal(new[] { "使用", "使用中", "使用中" }, new[] { 1, 2, 3 }.Select(i => L("ParkPlate" + i + "/parkButtonText")));
 		Assert.True(Enumerable.Range(0, 5).All(i => B("ParkPlate" + i + ".GetGiftButton") == false));
+		// the refill turns the empty pool's boost button back on
+		Assert.True(B("BurstButton"));
 		C("CloseParkWindow", "CloseMenuWindow");
 		Play.Wait(3);
 		Assert.True(GlobalParam.autoCounterFlg);
