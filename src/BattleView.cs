@@ -401,7 +401,9 @@ public class BattleView : MonoBehaviour
 		getInfomationObj[1].GetComponent<UISprite>().color = newsColor[type];
 
 		// Slide-out starts at 1.5 s and the objects are hidden at 2.0 s, so the reverse tweens get
-		// half a second.
+		// half a second. The timers of an earlier message are dropped first.
+		CancelInvoke("PlayTween");
+		CancelInvoke("HideGetInfomation");
 		Invoke("PlayTween",1.5f);
 		Invoke("HideGetInfomation",2.0f);
 

@@ -39,6 +39,7 @@ public class CharacterControoler : MonoBehaviour
 					{
 						bool _criticalFlg = false;					
 						double _atk = atk;						
+						int _effectID = effectID;
 						// Each enemy rolls its own critical, so an all-target attack can crit some
 						// targets and not others.
 						_criticalFlg = BattleFanction.CheckCritical(petFlg);
@@ -68,10 +69,9 @@ public class CharacterControoler : MonoBehaviour
 									if(!GlobalParam.bossFlg){
 										// Instant kill: the damage becomes the target's full
 										// MaxHP, and it never applies during boss fights. The
-										// chance is abirtyBunas[31] out of 10000. effectID is
-										// overwritten for the remaining enemies in the loop too.
+										// chance is abirtyBunas[31] out of 10000.
 										_atk = setting.enemyControoler[i].MaxHP;					
-										effectID = 2;
+										_effectID = 2;
 									}
 								}										
 							}
@@ -87,7 +87,7 @@ public class CharacterControoler : MonoBehaviour
 
 						}
 
-						setting.battleView.ShowDamageEffect(i,effectID,_atk,subEffID,_criticalFlg);
+						setting.battleView.ShowDamageEffect(i,_effectID,_atk,subEffID,_criticalFlg);
 						setting.enemyControoler[i].SetDamage(_atk);
 					}
 				}

@@ -260,7 +260,7 @@ public class GameContorooler : MonoBehaviour
 			burstButtonObj.enabled = false;
 			burstButtonObj.defaultColor = setting.ButtonDisEnableColor;
 			burstButtonObj.GetComponentInChildren<UILabel>().color = setting.ButtonDisEnableColor;
-			burstButtonObj.GetComponent<UIButton>().defaultColor = setting.ButtonEnableColor;
+			burstButtonObj.GetComponent<UIButton>().defaultColor = setting.ButtonDisEnableColor;
 		}
 	}
 	
@@ -1166,7 +1166,7 @@ public class GameContorooler : MonoBehaviour
 					BurstButtonLabel.text = "Boost\n" + ((int)GlobalParam.burstTime /60).ToString("D2") + ":" + ((int)GlobalParam.burstTime %60).ToString("D2");
 				}
 				
-				burstButtonObj.GetComponent<UIButton>().defaultColor = setting.ButtonEnableColor;
+				burstButtonObj.GetComponent<UIButton>().defaultColor = setting.ButtonDisEnableColor;
 			}
 			else
 			{
@@ -1181,10 +1181,11 @@ public class GameContorooler : MonoBehaviour
 			}
 			
 			// Scaled waits are stretched by gameSpeed. At 2.5x, WaitForSeconds(2.5) is one real
-			// second. The menu sets timeScale to 1, so the wait becomes 1 there.
+			// second. The menu sets timeScale to 1, so the wait becomes 1 there; the other
+			// windows keep 2.5.
 			float time = GlobalParam.gameSpeed;
 			
-			if(GlobalParam.openMenuButtonFlg == true)
+			if(Time.timeScale == 1)
 			{
 				time =1;
 			}

@@ -42,14 +42,14 @@ public class MulchHit : MonoBehaviour {
 			}
 		}
 		// The hit coroutine needs its parameters set first, and it reads the snapshot when
-		// NowEnemyOnlyFlg is set.
+		// NowEnemyOnlyFlg is set with tmpTarget -1; a set target is hit as without the flag.
 		StartCoroutine("MalchHitDo");
 	}
 
 	IEnumerator MalchHitDo(){
 		while(true){
 			if(hitCount < maxHitCount){
-				if(NowEnemyOnlyFlg){
+				if(NowEnemyOnlyFlg && tmpTarget == -1){
 					for(int i = 0; i< characterControoler.setting.enemyControoler.GetLength(0);i++){
 						// A slot whose enemy was replaced after the snapshot no longer matches and
 						// gets no further hits.

@@ -54,6 +54,8 @@ public class OpningContorller : MonoBehaviour {
 						// first matching row starts the display.
 						if(int.Parse (TyutorealTextJP[i,1])==nowID){
 						clickActive=false;
+						// Start's flag-on of the same moment would enable taps before the fade-in.
+						CancelInvoke("ClickActiveFlgOn");
 						TextLabel.gameObject.SetActive(true);
 						ShowText();
 						break;

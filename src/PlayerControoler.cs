@@ -295,6 +295,7 @@ public class PlayerControoler : MonoBehaviour {
 		parySuccseceFlg = false;
 		voidSuccseceFlg = false;
 		counterAttackFlg = false;
+		DoMagicFlg = false;
 	}
 
 	
@@ -315,7 +316,7 @@ public class PlayerControoler : MonoBehaviour {
 		if (GlobalParam.buffTime > 0f) {
 			// The buff multiplies by a percentage built from the buff skill's base value plus its
 			// per-level step times the owned level.
-			atk *= (SkillData.SkillDatas[SkillData.MagicDatas[2,0],3]+SkillData.SkillDatas[SkillData.MagicDatas[2,0],4]*PlayerPrefs.GetInt("Abirty"+SkillData.MagicDatas[2,0]))/100;
+			atk *= (SkillData.SkillDatas[SkillData.MagicDatas[2,0],3]+SkillData.SkillDatas[SkillData.MagicDatas[2,0],4]*PlayerPrefs.GetInt("Abirty"+SkillData.MagicDatas[2,0]))/100f;
 		}
 		if (parySuccseceFlg) {
 						int shits = 3;

@@ -74,7 +74,7 @@ public class PreStageWindow : MonoBehaviour {
                     skillPointNabiLabel.text = "通关地图获取下一个技能点"+bonas+"";
             }else{
 
-                    skillPointNabiLabel.text = "通关地图获取下一个技能点 " + (75 + (ClearStageNum * 25));
+                    skillPointNabiLabel.text = "通关地图获取下一个技能点 " + bonas;
                 }
             }
 
@@ -234,11 +234,10 @@ public class PreStageWindow : MonoBehaviour {
 			for(int i = 0; i < PetData.PetSkillDatas.GetLength(0); i++) {
 				PlayerPrefs.DeleteKey("PetAbirty" + i);
 			}
-			// These calls read the new ClearDansion, so the bonus tier depends on the restart
-			// stage.
-			if(NextStage() < 10) {
+			// ClearDansion now holds the restart stage, so the bonus tier depends on it.
+			if(PlayerPrefs.GetInt("ClearDansion") < 10) {
 				PlayerPrefs.SetInt("PrestageBunasNum", 10);
-			}else if(NextStage() < 49){
+			}else if(PlayerPrefs.GetInt("ClearDansion") < 49){
 				PlayerPrefs.SetInt("PrestageBunasNum", 20);
 			}else{
 				PlayerPrefs.SetInt("PrestageBunasNum", 30);

@@ -48,7 +48,7 @@ public class TyutorealControoler : MonoBehaviour {
 		{"如果你在最佳时机格挡，红光会消失，并且会施展反击","2"},
 		{"蓝光表示重攻击来袭","3"},
 		{"重击来袭时你可以向下猛击来闪避","3"},
-		{"如果你在最佳时机闪避，红光会消失，并且会施展反击 ","3"},
+		{"如果你在最佳时机闪避，蓝光会消失，并且会施展反击 ","3"},
 		{"魔法石可以用来升级武器","4"},
 		{"迷你龙加入了你的队伍","5"},
 		{"迷你龙可以用金子来升级","5"},
@@ -316,14 +316,19 @@ public class TyutorealControoler : MonoBehaviour {
 	//チュートリアルテキストを表示するときのボタンが押されたとき
 	public void NextButton(){
 		// Example: ID 3 covers rows 4 to 6, so Next from row 6 reaches row 7 (ID 4) and closes.
-		ShowText(nowTextNum+1);
-		setting.soundController.SoundPlay(0);
+		// Presses in the first 0.2 s after a popup opens are ignored.
+		if(clickActive){
+			ShowText(nowTextNum+1);
+			setting.soundController.SoundPlay(0);
+		}
 	}
 
 	public void BackButton(){
 		//一つ前のテキストを表示
-		ShowText(nowTextNum-1);
-		setting.soundController.SoundPlay(0);
+		if(clickActive){
+			ShowText(nowTextNum-1);
+			setting.soundController.SoundPlay(0);
+		}
 	}
 
 

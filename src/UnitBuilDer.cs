@@ -82,8 +82,10 @@ public class UnitBuilDer : MonoBehaviour
 
 		nameLabel.text = unitName;
 
-		// Labels show the saved indices, but faceNum, hearNum and hearColorNum start at 0. The
-		// first next or back press therefore steps from 0, not from the saved value.
+		// The counters start from the saved indices, so next and back step from the saved choice.
+		faceNum = PlayerPrefs.GetInt("QuipedArmer0_" + GlobalParam.playerDataIndex);
+		hearNum = PlayerPrefs.GetInt("QuipedArmer1_" + GlobalParam.playerDataIndex);
+		hearColorNum = PlayerPrefs.GetInt("HeirColor" + GlobalParam.playerDataIndex);
 		faceLabel.text = "Face-" + PlayerPrefs.GetInt("QuipedArmer0_" + GlobalParam.playerDataIndex);
 		heirLabel.text = "Hair-" + PlayerPrefs.GetInt("QuipedArmer1_" + GlobalParam.playerDataIndex);
 		heirColorLabel.text = "Hair Color-" + PlayerPrefs.GetInt("HeirColor" + GlobalParam.playerDataIndex);

@@ -69,6 +69,11 @@ public class WeaponListPlate : MonoBehaviour {
 				// At the cap, the row switches to evolving, so the button price becomes the evolve
 				// cost in column 7 rather than the level-up sum.
 				needGold = (int)ItemData.WeaponDatas [PlayerPrefs.GetInt ("WeponNum"), 7];
+				// The button check above used the level-up sum, so the evolve cost overrides it.
+				if(GlobalParam.haveGem<needGold){
+					doButton.enabled = false;
+					doButton.defaultColor=weaponWindow.setting.ButtonDisEnableColor;
+				}
 				int nowPower = int.Parse(SkillTextBuild ());
 				// This shows the attack gain from evolving: the next weapon's base power minus the
 				// current total. It reads row WeponNum+1, so the last weapon row must not reach

@@ -21,8 +21,8 @@ public class WeaponSkillIcon : MonoBehaviour {
 			icon.color = weaponWindow.setting.ButtonEnableColor;
 		}else{
 			unlockLavel.gameObject.SetActive(true);
-			// The tag shows the current weapon level, not the required one.
-			unlockLavel.text = "Lv.\n"+PlayerPrefs.GetInt("WeapnLevel"+GlobalParam.playerDataIndex);
+			// The tag shows the weapon level the skill needs.
+			unlockLavel.text = "Lv.\n"+ItemData.WeaponSkillDatas [skillID,3];
 			icon.color = weaponWindow.setting.ButtonDisEnableColor;
 		}
 

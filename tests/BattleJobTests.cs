@@ -28,7 +28,7 @@ public class BattleJobTests {
 	{
 		Play.FirstStart();
 		Assert.Equal("Opning", Engine.SceneName);
-		Play.Wait(1.5f);
+		Play.Wait(2.3f);
 		foreach (var line in new[] { "漫游战士", "来到这个地牢", "把这个地牢打穿", "唯一的信念" })
 		{
 			Assert.Contains(line, Label("TextLabel"));
@@ -46,7 +46,7 @@ public class BattleJobTests {
 	public void Job02_CharacterCreation()
 	{
 		Play.FirstStart();
-		Play.Wait(1.5f);
+		Play.Wait(2.3f);
 		for (int i = 0; i < 4; i++) { Game.Tap(); Play.Wait(2.3f); }
 		Play.Wait(2.5f);
 		Assert.Equal("漫游者", Label("nameLabel"));
@@ -204,6 +204,7 @@ public class BattleJobTests {
 		Assert.Contains("重生", Label("TextLabel"));	// tutorial 8
 		Game.Click("BurstButton");
 		Assert.Equal(1, Time.timeScale);	// not while the tutorial is open
+		Play.Wait(0.2f);
 		for (int i = 0; i < 5; i++) Game.Click("NextButton");
 		Play.Wait(0.2f);
 		Assert.False(Sees("TextLabel"));
@@ -239,6 +240,28 @@ public class BattleJobTests {
 		Assert.Equal(2.5f, Time.timeScale);
 		Assert.StartsWith("加速开", Label("BurstButtonLabel"));
 		Assert.False(GlobalParam.enemyAttackFlg);	// the enemies still hold their blows
+		Assert.Equal("", Play.Errors());
+	}
+
+	[Fact]
+	public void BoostDrainsOnceASecondUnderAWindowAndRefillsOnceAfterARestart()
+	{
+		Play.Player(false, ("GiftMissonProgress9", 1), ("BurstTime", 60f));
+		Play.Wait(0.2f);
+		Game.Click("BurstButton");
+		Game.Click("OpenSettingWindow");	// the time scale stays 2.5
+		float left = PlayerPrefs.GetFloat("BurstTime");
+		Play.Wait(4);
+		Assert.InRange(left - PlayerPrefs.GetFloat("BurstTime"), 3, 5);
+		Game.Click("CloseSettingWindow");
+		Game.Click("BurstButton");
+		Play.Wait(5);
+		Game.Click("BurstButton");	// on again before the 20 s recharge wait ends, and on past it
+		Play.Wait(10);
+		Game.Click("BurstButton");
+		left = PlayerPrefs.GetFloat("BurstTime");
+		Play.Wait(50);	// one second back at 20 s and at 40 s
+		Assert.Equal(left + 2, PlayerPrefs.GetFloat("BurstTime"));
 		Assert.Equal("", Play.Errors());
 	}
 
@@ -384,6 +407,7 @@ public class BattleJobTests {
 		Play.Player(false, ("TrainingTyutorealFlg2", 0), ("TrainingTyutorealFlg3", 0), ("counterTyutoreal1", 2), ("counterTyutoreal2", 0));
 		for (int i = 0; i < 200 && Label("TextLabel") == null; i++) Play.Wait(1 / 30f);
 		Assert.Equal("红光表示普通攻击来袭", Label("TextLabel"));
+		Play.Wait(0.2f);
 		for (int i = 0; i < 3; i++) Game.Click("NextButton");
 		Assert.Null(Label("TextLabel"));
 		Assert.True(Set.tyutorealControoler.tyutorealHand[4].activeSelf);

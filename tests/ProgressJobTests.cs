@@ -45,7 +45,7 @@ public class ProgressJobTests
 		Click("ShowJugeWindow", "YesButton");
 		Play.Wait(3.2f);
 		Assert.Equal("UnitBuildSean", Engine.SceneName);
-		Assert.Equal(new[] { 808, 12, 5, 15, 100, 10, 1 }, Ints("HaveGem", "HaveTorejyar", "PlayerSkillPoint", "ClearDansion", "PreStageNum", "PrestageBunasNum", "GiftMissonProgress9"));
+		Assert.Equal(new[] { 808, 12, 5, 15, 100, 20, 1 }, Ints("HaveGem", "HaveTorejyar", "PlayerSkillPoint", "ClearDansion", "PreStageNum", "PrestageBunasNum", "GiftMissonProgress9"));
 		Assert.False(PlayerPrefs.HasKey("unitLevel0"));
 		Assert.Equal("0", S("HaveGold"));
 		Click("CharaChangeYesButton", "OKButton", "YesButton");
@@ -82,8 +82,8 @@ public class ProgressJobTests
 		Assert.Equal(new[] { "x1", "x0", "通关地图获取下一个技能点 525" }, new[] { "torejyarLabel", "skillPointLabel", "skillPointNabiLabel" }.Select(L));
 		Click("ShowJugeWindow", "YesButton");
 		Play.Wait(3.2f);
-		// the best is kept; a restart from stage 75 gives the floor for 20 bosses
-		Assert.Equal(new[] { 500, 75, 20, 1, 0 }, Ints("PreStageNum", "ClearDansion", "PrestageBunasNum", "HaveTorejyar", "PlayerSkillPoint"));
+		// the best is kept; a restart from stage 75 gives the floor for 30 bosses
+		Assert.Equal(new[] { 500, 75, 30, 1, 0 }, Ints("PreStageNum", "ClearDansion", "PrestageBunasNum", "HaveTorejyar", "PlayerSkillPoint"));
 		Assert.Equal("", Play.Errors());
 	}
 

@@ -194,6 +194,11 @@ public class WindowJobTests
 		Assert.Null(B("WeaponListPlate0.DoButton"));
 		C("CloseWeaponWindow");
 		Assert.Equal(30, GlobalParam.abirtyBunas[38]);
+		// at weapon 1's cap, 30 stones do not cover the 200 that evolving costs
+		PlayerPrefs.SetInt("WeapnLevel0", 29);
+		C("OpenWeaponWindow");
+		Assert.Equal("200", L("WeaponLevelUPSkillPlate/needGoldLabel"));
+		Assert.False(B("WeaponLevelUPSkillPlate.DoButton"));
 		Done();
 	}
 
