@@ -5,7 +5,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-7 (opening, creation, tap battle, boss, block/dodge/counter, auto attack, boost), played through the host.
+// Opening, character creation, tap battle, boss, block/dodge/counter, auto attack and boost, played through the host.
 public class BattleJobTests {
 	static SettingManerger Set => Game.Find<SettingManerger>();
 	static bool Sees(string text) => Play.Screen().Contains(text);
@@ -24,7 +24,7 @@ public class BattleJobTests {
 	}
 
 	[Fact]
-	public void Job01_Opening()
+	public void Opening()
 	{
 		Play.FirstStart();
 		Assert.Equal("Opning", Engine.SceneName);
@@ -43,7 +43,7 @@ public class BattleJobTests {
 	}
 
 	[Fact]
-	public void Job02_CharacterCreation()
+	public void CharacterCreation()
 	{
 		Play.FirstStart();
 		Play.Wait(2.3f);
@@ -77,7 +77,7 @@ public class BattleJobTests {
 	}
 
 	[Fact]
-	public void Job03_TapBattle()
+	public void TapBattle()
 	{
 		Play.Player(true, ("EnemyAttackFlg", 1), ("MasterAbrtyiNum13", -120));	// no criticals (armour row 8 adds 20)
 		Play.Wait(1.5f);
@@ -109,7 +109,7 @@ public class BattleJobTests {
 	}
 
 	[Fact]
-	public void Job04_Boss()
+	public void Boss()
 	{
 		Play.Player(false, ("PreClearMissonID", 0), ("EnemyAttackFlg", 1), ("PlayerSkill1", 1));	// bar full; bonus 24 +5 s
 		Play.Wait(1);
@@ -140,7 +140,7 @@ public class BattleJobTests {
 	}
 
 	[Fact]
-	public void Job05_BlockDodgeCounter()
+	public void BlockDodgeCounter()
 	{
 		Play.Player(false, ("Abirty8", 1));	// the counter chain
 		Play.Wait(1);
@@ -167,7 +167,7 @@ public class BattleJobTests {
 	}
 
 	[Fact]
-	public void Job06_AutoAttack()
+	public void AutoAttack()
 	{
 		Play.Player(false, ("ClearDansion", 0), ("TrainingTyutorealFlg6", 0), ("EnemyAttackFlg", 1));
 		Play.Wait(1.5f);
@@ -196,7 +196,7 @@ public class BattleJobTests {
 	}
 
 	[Fact]
-	public void Job07_Boost()
+	public void Boost()
 	{
 		Play.Player(false, ("GiftMissonProgress9", 1), ("TrainingTyutorealFlg8", 0), ("BurstTime", 4f));	// after a rebirth
 		Play.Wait(0.2f);

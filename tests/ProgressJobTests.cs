@@ -4,7 +4,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-// Jobs 17-24: rebirth, fairy, login bonus, offline gold, settings, review, save and continue, menu and counters.
+// Rebirth, fairy, login bonus, offline gold, settings, review, save and continue, menu and counters.
 public class ProgressJobTests
 {
 	static string Ago(double min) { return (DateTime.Now.Ticks - (long)(min * TimeSpan.TicksPerMinute)).ToString(); }
@@ -31,7 +31,7 @@ public class ProgressJobTests
 	static void OpenMenu() { Click("OpenMenuWindow"); Play.Wait(0.6f); }
 
 	[Fact]
-	public void Job17_RebirthFromLevel450()
+	public void RebirthFromLevel450()
 	{
 		Start(("unitLevel0", 449), ("ClearDansion", 100), ("HaveGem", 5), ("HaveTorejyar", 1), ("PlayerSkillPoint", 3), ("HaveGold", "777"));
 		Play.Wait(1);
@@ -88,7 +88,7 @@ public class ProgressJobTests
 	}
 
 	[Fact]
-	public void Job18_FairyGivesGoldOrMPOrOffersAVideo()
+	public void FairyGivesGoldOrMPOrOffersAVideo()
 	{
 		Start(("ClearDansion", 3));
 		Play.Wait(200);
@@ -140,7 +140,7 @@ public class ProgressJobTests
 	}
 
 	[Fact]
-	public void Job19_LoginBonusOnceADay()
+	public void LoginBonusOnceADay()
 	{
 		Start(("GetLoginBunasTime", Ago(23 * 60)), ("HaveTorejyar", 1), ("ParkPoint", 5));
 		Play.Wait(0.5f);
@@ -159,7 +159,7 @@ public class ProgressJobTests
 	}
 
 	[Fact]
-	public void Job20_OfflineGoldClaimedOnReturn()
+	public void OfflineGoldClaimedOnReturn()
 	{
 		Start(("ClearDansion", 9), ("GiftMissonProgress8", 9), ("TrainingTyutorealFlg9", 0), ("HaveGold", "10"));
 		Play.Wait(1.5f);
@@ -208,7 +208,7 @@ public class ProgressJobTests
 	}
 
 	[Fact]
-	public void Job21_SettingsApplyAtTheNextStart()
+	public void SettingsApplyAtTheNextStart()
 	{
 		Start(("BGMVol", 100f), ("SEVol", 100f), ("ClearDansion", 5));
 		Play.Wait(1);
@@ -241,7 +241,7 @@ public class ProgressJobTests
 
 	// the check reads StartMissionID >= 70 (the label shows it + 1), but a stage that is a multiple of 5 shows an ad instead
 	[Fact]
-	public void Job22_ReviewWindowOpensTheStorePage()
+	public void ReviewWindowOpensTheStorePage()
 	{
 		Start(("ClearDansion", 69), ("ReviewWindow", 0));
 		Play.Wait(1);
@@ -267,7 +267,7 @@ public class ProgressJobTests
 	}
 
 	[Fact]
-	public void Job23_ProgressIsSavedEvery3sAndResumed()
+	public void ProgressIsSavedEvery3sAndResumed()
 	{
 		Start(("unitLevel0", 60), ("ClearDansion", 2));
 		Play.Wait(1.2f);
@@ -291,7 +291,7 @@ public class ProgressJobTests
 	}
 
 	[Fact]
-	public void Job24_MenuSlidesAndCountersRoll()
+	public void MenuSlidesAndCountersRoll()
 	{
 		Start(("HaveGold", "1000000"), ("HaveGem", 3000));
 		Play.Wait(1);

@@ -130,7 +130,7 @@ public class RuleTests : IDisposable {
 	}
 
 	[Fact]
-	public void Job25_CompSortsEffectsByTimeNullsLast(){
+	public void CompSortsEffectsByTimeNullsLast(){
 		var list = new List<EffectData>{ null, new EffectData{m_fTimeSec = 3}, new EffectData{m_fTimeSec = 1}, null, new EffectData{m_fTimeSec = 2} };
 		var c = new Comp();
 		list.Sort(c);

@@ -4,7 +4,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8-16: the windows of the menu, magic.
+// The windows of the menu, and magic.
 public class WindowJobTests
 {
 	static string Ago(double sec) { return (DateTime.Now.Ticks - (long)(sec * TimeSpan.TicksPerSecond)).ToString(); }
@@ -28,7 +28,7 @@ public class WindowJobTests
 	static void Kill() { for (int i = 0; i < 40 && S.enemyControoler[0] != null && S.enemyControoler[0].HP > 0; i++) { Game.Tap(); Play.Wait(0.3f); } }
 
 	[Fact]
-	public void Job08_HeroWindowLevelsUpAndLearnsSkills()
+	public void HeroWindowLevelsUpAndLearnsSkills()
 	{
 		Start(("HaveGold", "100000"), ("TrainingTyutorealFlg7", 0));
 		C("OpenMenuWindow", "OpenUnitWindow");
@@ -67,7 +67,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job08_Tutorial1_TheFirstAffordableLevelUpOpensTheMenu()
+	public void Tutorial1_TheFirstAffordableLevelUpOpensTheMenu()
 	{
 		Play.Player(true, ("TrainingTyutorealFlg0", 1), ("EnemyAttackFlg", 1), ("MasterAbrtyiNum21", -200));	// no stone: its tutorial would block this one
 		Play.Wait(1);
@@ -88,7 +88,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job09_ArmourListEquipAndBonusList()
+	public void ArmourListEquipAndBonusList()
 	{
 		Start(("ArmarLevel6", 3), ("ArmarLevel3", 0));
 		C("OpenMenuWindow", "OpenUnitWindow", "OpenArmer1Window");
@@ -116,7 +116,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job10_TreasureBoxGivesArmourOrAMessage()
+	public void TreasureBoxGivesArmourOrAMessage()
 	{
 		Start(("HaveTorejyar", 1));
 		C("OpenMenuWindow");
@@ -147,7 +147,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job10_ABoxDropsFromTheFirstKillAfterThreeHours()
+	public void ABoxDropsFromTheFirstKillAfterThreeHours()
 	{
 		foreach (var (hours, boxes) in new[] { (3.9, 0), (4.1, 1) })
 		{
@@ -161,7 +161,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job11_WeaponLevelsSkillsAndEvolution()
+	public void WeaponLevelsSkillsAndEvolution()
 	{
 		Start(("HaveGem", 400));
 		C("OpenMenuWindow", "OpenWeaponWindow");
@@ -203,7 +203,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job11_Tutorial4_TheFirstStoneOpensTheWeaponWindow()
+	public void Tutorial4_TheFirstStoneOpensTheWeaponWindow()
 	{
 		// bonus 21 raises the stone drop to a certainty
 		Start(("TrainingTyutorealFlg4", 0), ("MasterAbrtyiNum21", 9800), ("unitLevel0", 20), ("EnemyAttackFlg", 1));
@@ -227,7 +227,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job12_SuperSkillsNeedPointsStageAndPrerequisite()
+	public void SuperSkillsNeedPointsStageAndPrerequisite()
 	{
 		Start(("PlayerSkillPoint", 3), ("GiftMissonProgress8", 10));
 		C("OpenMenuWindow", "OpenPlayerSkillWindow", "PlayerSkillIcon1.SkillOpenButton");
@@ -252,7 +252,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job12_MaxLevelAndTooFewPointsKeepTheButtonOff()
+	public void MaxLevelAndTooFewPointsKeepTheButtonOff()
 	{
 		Start(("PlayerSkillPoint", 100), ("PlayerSkill0", 10), ("PlayerSkill1", 1), ("GiftMissonProgress8", 10));
 		C("OpenMenuWindow", "OpenPlayerSkillWindow", "PlayerSkillIcon0.SkillOpenButton");
@@ -267,7 +267,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job13_MiniDragonFightsLevelsAndIsRenamed()
+	public void MiniDragonFightsLevelsAndIsRenamed()
 	{
 		// no criticals (bonuses 30 and 13 + 20 from armour row 8, the strike rolls as a player blow): damage is exactly the attack
 		Start(("ClearDansion", 9), ("GiftMissonProgress8", 9), ("EnemyAttackFlg", 1), ("PlayerSkill0", 1), ("MasterAbrtyiNum30", -100), ("MasterAbrtyiNum13", -120), ("HaveGold", "5000"));
@@ -296,7 +296,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job13_Tutorial5_TheDragonJoinsAtStage10()
+	public void Tutorial5_TheDragonJoinsAtStage10()
 	{
 		foreach (var stage in new[] { 8, 9 })
 		{
@@ -316,7 +316,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job14_MagicCostsMPAndCoolsDownAcrossARestart()
+	public void MagicCostsMPAndCoolsDownAcrossARestart()
 	{
 		Start(("Abirty1", 1), ("Abirty2", 1), ("Abirty3", 1), ("Abirty4", 1), ("Abirty5", 1), ("NowMP", 150f), ("ClearDansion", 9), ("GiftMissonProgress8", 9), ("EnemyAttackFlg", 1));
 		Assert.Equal("150/156", L("OpenMagicWindow/MPlabel"));
@@ -351,7 +351,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job14_CooldownsAndMPRefillFollowTheClock()
+	public void CooldownsAndMPRefillFollowTheClock()
 	{
 		// 60 s per MP point; a cooldown whose time has passed ends at once, another goes on
 		Start(("Abirty1", 1), ("Abirty2", 1), ("NowMP", 0f), ("MPRechageTime", Ago(600)), ("MagicRetyageTime0", Ago(31)), ("MagicRetyageTime1", Ago(100)));
@@ -369,7 +369,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job15_MissionsClaimEachTierAndShowABadge()
+	public void MissionsClaimEachTierAndShowABadge()
 	{
 		Start(("GiftMissonProgress3", 1), ("GiftMissonProgress4", "60"));
 		C("OpenMenuWindow");
@@ -389,7 +389,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job15_LastTierAndUnsavedTaps()
+	public void LastTierAndUnsavedTaps()
 	{
 		Start(("GiftMissonClear1", 4), ("GiftMissonProgress1", 50000), ("GiftMissonClear2", 5), ("EnemyAttackFlg", 1));
 		Play.Wait(2.5f);
@@ -405,7 +405,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job16_PerksSpendPoints()
+	public void PerksSpendPoints()
 	{
 		// no criticals (bonus 13 + 20 from armour row 8): a blow shows exactly its damage
 		Start(("ParkPoint", 500), ("Abirty1", 1), ("GiftMissonProgress9", 1), ("BurstTime", 0f), ("MasterAbrtyiNum13", -120), ("EnemyAttackFlg", 1));
@@ -435,7 +435,7 @@ public class WindowJobTests
 	}
 
 	[Fact]
-	public void Job16_TimedPerksEndAndTheBoostRefillWaitsForTutorial8()
+	public void TimedPerksEndAndTheBoostRefillWaitsForTutorial8()
 	{
 		Start(("ParkPoint", 500), ("TrainingTyutorealFlg8", 0), ("DamageBurstTime", Ago(61 * 60)), ("AutoACounterTime", Ago(11 * 60)));
 		Assert.False(PlayerPrefs.HasKey("DamageBurstTime") || PlayerPrefs.HasKey("AutoACounterTime"));
