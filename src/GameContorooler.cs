@@ -114,14 +114,14 @@ public class GameContorooler : MonoBehaviour
 			if(GlobalParam.playerSex == 0)
 			{
 				clone =Resources.Load("Avater/Base/Player_men") as GameObject;
-				player = Instantiate(clone,avaterPos, Quaternion.Euler(avaterRotation)) as GameObject;
+				player = Instantiate(clone,avaterPos, Quaternion.Euler(avaterRotation));
 				setting.playerControoler = player.GetComponent<PlayerControoler>(); 
 				setting.playerControoler.GetComponent<AvaterBuilder>().AverterShow();
 			}
 			else
 			{
 				clone =Resources.Load("Avater/Base/Player_Garl") as GameObject;
-				player = Instantiate(clone, avaterPos, Quaternion.Euler(avaterRotation)) as GameObject;
+				player = Instantiate(clone, avaterPos, Quaternion.Euler(avaterRotation));
 				setting.playerControoler = player.GetComponent<PlayerControoler>(); 
 				setting.playerControoler.GetComponent<AvaterBuilder>().AverterShow();
 			}
@@ -729,7 +729,7 @@ public class GameContorooler : MonoBehaviour
 			
 			// The MP interval shrinks by the percentage in abirtyBunas[4]. For example, a bonus of
 			// 25 gives 60 - 15 = 45 s per point, so 100 s elapsed adds 2 MP.
-			decideTime -= (int)(decideTime * GlobalParam.abirtyBunas[4]/100);
+			decideTime -= decideTime * GlobalParam.abirtyBunas[4]/100;
 			
 			long addMp = diffTime/decideTime;
 			

@@ -136,7 +136,7 @@ public class GlobalParam : MonoBehaviour {
 	public static string NumChangeString(double tmpGetGold){
 		// Flooring first means fractional gold is never shown. For example, 1234.9 is displayed as
 		// 1234.
-		tmpGetGold=System.Math.Floor((double) tmpGetGold);
+		tmpGetGold=System.Math.Floor(tmpGetGold);
 		//テキストの桁上げ処理
 		string retGoldText=BigNumberUtil.ToBigNumber(tmpGetGold.ToString ("0"));
 		
