@@ -135,8 +135,7 @@ public class GameContorooler : MonoBehaviour
 				burstButtonObj.gameObject.SetActive(false);
 			}
 			
-			string tmpTime = PlayerPrefs.GetString("TorejyarDropTime");
-			long setTorejyarDropTime = System.Convert.ToInt64(tmpTime);
+			long setTorejyarDropTime = System.Convert.ToInt64(PlayerPrefs.GetString("TorejyarDropTime"));
 			// Ticks are converted to whole hours. For example, 4 hours 10 minutes gives 4, which
 			// is over 3, so the drop flag is set and the timer restarts from now. Exactly 3 hours
 			// does not trigger it.
@@ -187,8 +186,7 @@ public class GameContorooler : MonoBehaviour
 		
 		burstButtonObj.gameObject.SetActive(true);
 		
-		string tmpTime = PlayerPrefs.GetString("BurstRetyageTime");
-		long endTime = System.Convert.ToInt64(tmpTime);
+		long endTime = System.Convert.ToInt64(PlayerPrefs.GetString("BurstRetyageTime"));
 		// One boost second is regained for every 20 real seconds spent away. For example, 600 s
 		// away gives 30.
 		burstTime = (System.DateTime.Now.Ticks - endTime)/System.TimeSpan.TicksPerSecond/20;
@@ -722,8 +720,7 @@ public class GameContorooler : MonoBehaviour
 			// Save runs again every 3 seconds.
 			Invoke("Save",3);
 			
-			string tmpTime = PlayerPrefs.GetString("MPRechageTime");
-			long endTime = System.Convert.ToInt64(tmpTime);
+			long endTime = System.Convert.ToInt64(PlayerPrefs.GetString("MPRechageTime"));
 			long diffTime = (System.DateTime.Now.Ticks - endTime)/System.TimeSpan.TicksPerSecond;
 			int decideTime = 60;
 			
@@ -761,8 +758,7 @@ public class GameContorooler : MonoBehaviour
 			
 			if(PlayerPrefs.HasKey("DamageBurstTime"))
 			{
-				tmpTime = PlayerPrefs.GetString("DamageBurstTime");
-				endTime = System.Convert.ToInt64(tmpTime);
+				endTime = System.Convert.ToInt64(PlayerPrefs.GetString("DamageBurstTime"));
 				// Elapsed minutes are compared with attackBurstTime. Once it is passed, the key is
 				// removed and this check stops.
 				diffTime =(System.DateTime.Now.Ticks - endTime)/System.TimeSpan.TicksPerSecond/60;
@@ -774,8 +770,7 @@ public class GameContorooler : MonoBehaviour
 			
 			if(PlayerPrefs.HasKey("AutoACounterTime"))
 			{
-				tmpTime = PlayerPrefs.GetString("AutoACounterTime");
-				endTime = System.Convert.ToInt64(tmpTime);
+				endTime = System.Convert.ToInt64(PlayerPrefs.GetString("AutoACounterTime"));
 				diffTime = (System.DateTime.Now.Ticks - endTime)/System.TimeSpan.TicksPerSecond/60;
 				
 				// The auto counter flag follows the stored start time on every save.
@@ -790,10 +785,9 @@ public class GameContorooler : MonoBehaviour
 				}
 			}
 			
-			long TimeSleepBunasSetTime = System.DateTime.Now.Ticks;
 			// The stamp is refreshed on every save, so offline time is measured from the last save
 			// before the app went to the background.
-			PlayerPrefs.SetString("SleepBunasTime",TimeSleepBunasSetTime.ToString());
+			PlayerPrefs.SetString("SleepBunasTime",System.DateTime.Now.Ticks.ToString());
 			
 			CheckTorejyaBoxBage();
 			
@@ -833,8 +827,7 @@ public class GameContorooler : MonoBehaviour
 	
 	private void CheckRoginBunas()
 	{
-		string tmpTime = PlayerPrefs.GetString("GetLoginBunasTime");
-		long GetTime = System.Convert.ToInt64(tmpTime);
+		long GetTime = System.Convert.ToInt64(PlayerPrefs.GetString("GetLoginBunasTime"));
 		long diffTime = (System.DateTime.Now.Ticks - GetTime)/System.TimeSpan.TicksPerSecond/60;
 		
 		// 1440 minutes is 24 hours since the last claim.
@@ -870,9 +863,8 @@ public class GameContorooler : MonoBehaviour
 		PlayerPrefs.SetInt("HaveTorejyar",PlayerPrefs.GetInt("HaveTorejyar") + 2);
 		PlayerPrefs.SetInt("ParkPoint",PlayerPrefs.GetInt("ParkPoint") + 25);
 		
-		long TimeLoginBunasSetTime = System.DateTime.Now.Ticks;
 		// Claiming restarts the 24-hour wait from the moment of the claim.
-		PlayerPrefs.SetString("GetLoginBunasTime",TimeLoginBunasSetTime.ToString());
+		PlayerPrefs.SetString("GetLoginBunasTime",System.DateTime.Now.Ticks.ToString());
 		
 		GlobalParam.openMenuButtonFlg = false;
 		
@@ -884,8 +876,7 @@ public class GameContorooler : MonoBehaviour
 		// Offline gold is paid only once mission 8's progress reaches 9.
 		if(PlayerPrefs.GetInt("GiftMissonProgress8") >= 9)
 		{
-			string tmpTime = PlayerPrefs.GetString("SleepBunasTime");
-			long GetTime = System.Convert.ToInt64(tmpTime);
+			long GetTime = System.Convert.ToInt64(PlayerPrefs.GetString("SleepBunasTime"));
 			long diffTime = (System.DateTime.Now.Ticks - GetTime)/System.TimeSpan.TicksPerSecond/60;
 			// Elapsed minutes become 3-minute units. For example, 100 minutes gives 33.
 			diffTime = diffTime/3;
@@ -939,8 +930,7 @@ public class GameContorooler : MonoBehaviour
 					PlayerPrefs.SetString("SleepBunasGold",addGoldSleepBuna.ToString());
 					SleepBunasButton.SetActive(true);
 					
-					long TimeSleepBunasSetTime = System.DateTime.Now.Ticks;
-					PlayerPrefs.SetString("SleepBunasTime",TimeSleepBunasSetTime.ToString());
+					PlayerPrefs.SetString("SleepBunasTime",System.DateTime.Now.Ticks.ToString());
 				}
 			}
 			else
@@ -1335,8 +1325,7 @@ public class GameContorooler : MonoBehaviour
 				// rather than an int.
 				if(MissionData.GiftMissionDatas[i,10] ==1)
 				{
-					string tmpProgress = PlayerPrefs.GetString("GiftMissonProgress" + i);
-					if(long.Parse(tmpProgress) >= MissionData.GiftMissionDatas[i,nowMissionStep *2])
+					if(long.Parse(PlayerPrefs.GetString("GiftMissonProgress" + i)) >= MissionData.GiftMissionDatas[i,nowMissionStep *2])
 					{
 						missionBageCount++;
 					}
