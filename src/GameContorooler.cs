@@ -12,7 +12,7 @@ public class GameContorooler : MonoBehaviour
 	public Vector3 avaterPos;
 	public Vector3 avaterRotation;
 	public UIButton[] menuButton;
-	private long burstTime;
+	private long regainedBurstTime;
 	public Camera _camera;
 	
 	public ParticleSystem tapEffect;
@@ -74,7 +74,7 @@ public class GameContorooler : MonoBehaviour
 	private string reviewURLAndroid = "https://play.google.com/store/apps/details?id=YOUR_APP_ID";    
 	
 	/// <summary>
-	/// This is measured in 3-minute units, the same unit ChackSleepBunas uses for offline time.
+	/// This is measured in 3-minute units, the same unit CheckSleepBunas uses for offline time.
 	/// </summary>
 	private int limitSleepGold =720;
 	private int missionBageCount;
@@ -189,10 +189,10 @@ public class GameContorooler : MonoBehaviour
 		long endTime = System.Convert.ToInt64(PlayerPrefs.GetString("BurstRetyageTime"));
 		// One boost second is regained for every 20 real seconds spent away. For example, 600 s
 		// away gives 30.
-		burstTime = (System.DateTime.Now.Ticks - endTime)/System.TimeSpan.TicksPerSecond/20;
+		regainedBurstTime = (System.DateTime.Now.Ticks - endTime)/System.TimeSpan.TicksPerSecond/20;
 		GlobalParam.burstTime = PlayerPrefs.GetFloat("BurstTime");
 		
-		GlobalParam.burstTime += burstTime;
+		GlobalParam.burstTime += regainedBurstTime;
 		// The boost pool is capped at 300 seconds plus the bonus in abirtyBunas[36].
 		if(GlobalParam.burstTime >300 + GlobalParam.abirtyBunas[36])
 		{
@@ -822,7 +822,7 @@ public class GameContorooler : MonoBehaviour
 	private void CallSleepBunasCheck()
 	{
 		CheckRoginBunas();
-		ChackSleepBunas();
+		CheckSleepBunas();
 	}
 	
 	private void CheckRoginBunas()
@@ -871,7 +871,7 @@ public class GameContorooler : MonoBehaviour
 		GoogleMobileAd.ShowInterstitialAd();
 	}
 	
-	private void ChackSleepBunas()
+	private void CheckSleepBunas()
 	{
 		// Offline gold is paid only once mission 8's progress reaches 9.
 		if(PlayerPrefs.GetInt("GiftMissonProgress8") >= 9)
@@ -1359,23 +1359,23 @@ public class GameContorooler : MonoBehaviour
 			{
 				if(SkillData.SkillDatas[i,0] <= PlayerPrefs.GetInt("unitLevel" + GlobalParam.playerDataIndex) +1)
 				{
-					int gpTmp = 0;
+					int goldCost = 0;
 					
 					// Skills 0 and 8 have fixed gold costs. The others use half of column 1.
 					if(i==0)
 					{
-						gpTmp=50;
+						goldCost=50;
 					}
 					else if(i ==8)
 					{
-						gpTmp =1000;
+						goldCost =1000;
 					}
 					else
 					{
-						gpTmp = SkillData.SkillDatas[i,1]/2;
+						goldCost = SkillData.SkillDatas[i,1]/2;
 					}
 					
-					if(GlobalParam.haveGold >= gpTmp)
+					if(GlobalParam.haveGold >= goldCost)
 					{
 						GlobalParam.skillBage++;
 					}
@@ -1426,18 +1426,18 @@ public class GameContorooler : MonoBehaviour
 			// stored level is not equal to column 8.
 			if((ItemData.WeaponSkillDatas[i,0] <= PlayerPrefs.GetInt("WeapnLevel" + GlobalParam.playerDataIndex) +1 || ItemData.WeaponSkillDatas[i,7] < PlayerPrefs.GetInt("WeponNum")) && ItemData.WeaponSkillDatas[i,8] != PlayerPrefs.GetInt("WeaponAbirty" + i))
 			{
-				int tmpGem =0;
+				int gemCost =0;
 				if(!PlayerPrefs.HasKey("WeaponAbirty" + i))
 				{
-					tmpGem = (int)ItemData.WeaponSkillDatas[i,1];
+					gemCost = (int)ItemData.WeaponSkillDatas[i,1];
 				}
 				else
 				{
 					// The cost grows by column 2 for each level already learned.
-					tmpGem = (int)(ItemData.WeaponSkillDatas[i,1] + ItemData.WeaponSkillDatas[i,2]* PlayerPrefs.GetInt("WeaponAbirty" + i));
+					gemCost = (int)(ItemData.WeaponSkillDatas[i,1] + ItemData.WeaponSkillDatas[i,2]* PlayerPrefs.GetInt("WeaponAbirty" + i));
 				}
 				
-				if(GlobalParam.haveGem >= tmpGem)
+				if(GlobalParam.haveGem >= gemCost)
 				{	
 					GlobalParam.weaponBage++;
 				}
