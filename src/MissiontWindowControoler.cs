@@ -51,7 +51,7 @@ public class MissiontWindowControoler : MonoBehaviour {
 		for (int index = 0; index < plateNum; index++) {
 			
 			
-			GameObject plate = Instantiate (generatePlate) as GameObject;
+			GameObject plate = Instantiate (generatePlate);
 			plate.transform.parent = gridObj.transform;
 			plate.transform.localScale = new Vector3(1,1,1);
 			// The plate's index is its mission ID, so plateNum must not exceed the rows in

@@ -50,7 +50,7 @@ public class ParkWindowControoler : MonoBehaviour {
 		for (int index = 0; index < plateNum; index++) {
 			
 			
-			GameObject plate = Instantiate (generatePlate) as GameObject;
+			GameObject plate = Instantiate (generatePlate);
 			plate.transform.parent = gridObj.transform;
 			plate.transform.localScale = new Vector3(1,1,1);
 			// The plate index is used as the ParkData row, so plateNum must not exceed its five
