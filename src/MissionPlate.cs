@@ -20,8 +20,6 @@ public class MissionPlate : MonoBehaviour {
 	
 	public void InstancePlate()
 	{
-		string text = string.Empty;
-		string progress = string.Empty;
 		
 		int clearNum = PlayerPrefs.GetInt("GiftMissonClear"+ID);
 		
@@ -82,12 +80,10 @@ public class MissionPlate : MonoBehaviour {
 			}
 		}
 		
-		text = missionTextBuild(clearNum);
-		missionText.text = text;
+		missionText.text = missionTextBuild(clearNum);
 		
 		
-		progress = Missionprogress+"/"+MissionData.GiftMissionDatas[ID,clearNum*2];
-		missionProgrresText.text = progress;
+		missionProgrresText.text = Missionprogress+"/"+MissionData.GiftMissionDatas[ID,clearNum*2];
 	}	
 	
 	/// <summary>

@@ -36,7 +36,6 @@ public class ParkPlate : MonoBehaviour {
 		
 	public void InstancePlate()
 	{
-		string text = string.Empty;
 		// 対応するクエストの状態をセットする
 		if(ID == 4){
 			// The speed-time boost also needs TrainingTyutorealFlg8 to be set.
@@ -90,8 +89,7 @@ public class ParkPlate : MonoBehaviour {
 		
 		parkNameLabel.text = ParkNameTextBuild();
 		
-		text = missionTextBuild();
-		ParkText.text = text;
+		ParkText.text = missionTextBuild();
 		
 	}
 	
@@ -234,14 +232,12 @@ public class ParkPlate : MonoBehaviour {
 			break;
 		case 2:// ダメージアップ神器
 			// 現在時刻をステートに保存しておく
-			 long dbType = System.DateTime.Now.Ticks ;
-			PlayerPrefs.SetString("DamageBurstTime", dbType.ToString());
+			PlayerPrefs.SetString("DamageBurstTime", System.DateTime.Now.Ticks.ToString());
 			break;
 			
 		case 3:// 自動カウンター神器
 			// 現在時刻をステートに保存しておく
-			long aacType = System.DateTime.Now.Ticks ;
-			PlayerPrefs.SetString("AutoACounterTime", aacType.ToString());
+			PlayerPrefs.SetString("AutoACounterTime", System.DateTime.Now.Ticks.ToString());
 			break;
 			
 		case 4:// 加速時間強回復
@@ -284,7 +280,6 @@ public class ParkPlate : MonoBehaviour {
 	{
 		// Gold reward is 100 times the default soul value for the current base enemy HP. It is
 		// kept as a double because amounts can grow large.
-		double getGold = GetState.GetDefaltGetSoul(EnemyDataBuilder.EnemyBaseHP(),0) * 100;
-		return getGold;
+		return GetState.GetDefaltGetSoul(EnemyDataBuilder.EnemyBaseHP(),0) * 100;
 	}
 }
