@@ -29,14 +29,14 @@ public class MissionPlate : MonoBehaviour {
 		// can outgrow int. A missing key is read as an empty string, and long.Parse throws on it.
 		if(MissionData.GiftMissionDatas[ID,10] == 1){
 			
-			string result = PlayerPrefs.GetString("GiftMissonProgress"+ID);
+			string savedProgress = PlayerPrefs.GetString("GiftMissonProgress"+ID);
 			
 			// 攻撃回数はカウントが別
 			if(ID == 0){
 				// タップの回数をゲットする
-				Missionprogress = long.Parse(result) + GlobalParam.tapCount;
+				Missionprogress = long.Parse(savedProgress) + GlobalParam.tapCount;
 			}else{
-				Missionprogress = long.Parse(result);
+				Missionprogress = long.Parse(savedProgress);
 			}
 		
 		}else{

@@ -89,7 +89,7 @@ public class ParkPlate : MonoBehaviour {
 		
 		parkNameLabel.text = ParkNameTextBuild();
 		
-		ParkText.text = missionTextBuild();
+		ParkText.text = ParkTextBuild();
 		
 	}
 	
@@ -156,7 +156,7 @@ public class ParkPlate : MonoBehaviour {
 		return text;
 	}
 	
-	private string missionTextBuild()
+	private string ParkTextBuild()
 	{
 		string text = string.Empty;
 		

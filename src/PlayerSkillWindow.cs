@@ -5,9 +5,9 @@ public class PlayerSkillWindow : MonoBehaviour {
 	public GameObject skillDetealWindow;
 	public void ShowPlayerSkillWindow ()
 	{
-		PlayerSkillIcon[] icon = GetComponentsInChildren<PlayerSkillIcon>();
+		PlayerSkillIcon[] icons = GetComponentsInChildren<PlayerSkillIcon>();
 
-		foreach (PlayerSkillIcon child in icon) {
+		foreach (PlayerSkillIcon child in icons) {
 			// Passes setting to each icon before drawing, since ShowIcon reads its colours.
 			child.setting = setting;
 			child.ShowIcon();
