@@ -86,20 +86,20 @@ public class PreStageWindow : MonoBehaviour {
         /// Example: clearStage 200 gives 100 ^ 1.72, about 2755.
         /// </summary>
         int GetGem(){
-			int num = 0;
+			int gemNum = 0;
 
 			// clearStage / 2 is integer division, so odd stages round down before the power.
-			num = (int)Mathf.Pow((clearStage / 2), 1.7f + (clearStage / 10000f));
+			gemNum = (int)Mathf.Pow((clearStage / 2), 1.7f + (clearStage / 10000f));
 
-			if(num < 100) {
-				num = 100;
+			if(gemNum < 100) {
+				gemNum = 100;
 			}
 
 			// abirtyBunas[20] is a percentage added on top. It is stored in plasGemNum so
 			// ShowWindow can display it.
-			plasGemNum = (int)((num * GlobalParam.abirtyBunas[20]) / 100f);
-			num += plasGemNum;
-			return num;
+			plasGemNum = (int)((gemNum * GlobalParam.abirtyBunas[20]) / 100f);
+			gemNum += plasGemNum;
+			return gemNum;
 		}
 
 		/// <summary>
@@ -107,7 +107,7 @@ public class PreStageWindow : MonoBehaviour {
 		/// no PreStageNum and ClearDansion 100 gives (100 - 49) / 5 = 10, so 11 boxes.
 		/// </summary>
 		int GetTorejyar(){
-			var num = 1;
+			var torejyarNum = 1;
 
 			if(PlayerPrefs.HasKey("PreStageNum")) {
 				// With a stored best, only progress past that best pays out. Otherwise the base of
@@ -116,17 +116,17 @@ public class PreStageWindow : MonoBehaviour {
 					var n = ((clearStage - 49) / 5) - ((PlayerPrefs.GetInt("PreStageNum") - 49) / 5);
 
 					if(n > 0) {
-						num += n;
+						torejyarNum += n;
 					}
 				}
 			}else{
 				var n = (PlayerPrefs.GetInt("ClearDansion") - 49) / 5;
 				if(n > 0) {
-					num += n;
+					torejyarNum += n;
 				}
 			}
 
-			return num;
+			return torejyarNum;
 		}
 
 		/// <summary>
@@ -134,25 +134,25 @@ public class PreStageWindow : MonoBehaviour {
 		/// clearStage 150 with best 100 gives 76/25 - 26/25 = 3 - 1 = 2.
 		/// </summary>
 		int GetSkill() {
-			int num = 0;
+			int skillPointNum = 0;
 
 			if(PlayerPrefs.HasKey("PreStageNum")) {
 				if(PlayerPrefs.GetInt("PreStageNum") < clearStage) {
-					num = ((clearStage - 74 ) / 25) - Mathf.Max(0, ((PlayerPrefs.GetInt("PreStageNum") - 74) / 25));
+					skillPointNum = ((clearStage - 74 ) / 25) - Mathf.Max(0, ((PlayerPrefs.GetInt("PreStageNum") - 74) / 25));
 				}
 			}else{
 				// With no stored best, at least one point is granted even below stage 74.
-				num = ((clearStage - 74) / 25) - (Mathf.Max(0, ((PlayerPrefs.GetInt("PreStageNum") - 74) / 25))) + 1;
+				skillPointNum = ((clearStage - 74) / 25) - (Mathf.Max(0, ((PlayerPrefs.GetInt("PreStageNum") - 74) / 25))) + 1;
 
-				if(num <= 0) {
-					num = 1;
+				if(skillPointNum <= 0) {
+					skillPointNum = 1;
 				}
 			}
 
-			if(num < 0) {
-				num = 0;
+			if(skillPointNum < 0) {
+				skillPointNum = 0;
 			}
-			return num;
+			return skillPointNum;
 		}
 
 		/// <summary>
