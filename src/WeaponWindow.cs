@@ -44,7 +44,7 @@ public class WeaponWindow : MonoBehaviour {
 		// and column 5 is the count.
 		for(int i =(int)ItemData.WeaponDatas[PlayerPrefs.GetInt ("QuipedArmer6_"+GlobalParam.playerDataIndex),6];i<ItemData.WeaponDatas[PlayerPrefs.GetInt ("QuipedArmer6_"+GlobalParam.playerDataIndex),6]+ItemData.WeaponDatas[PlayerPrefs.GetInt ("QuipedArmer6_"+GlobalParam.playerDataIndex),5];i++){
 			if(ItemData.WeaponSkillDatas[i,7]==PlayerPrefs.GetInt ("WeponNum")){
-				GameObject gg = Instantiate(generatePlate) as GameObject;
+				GameObject gg = Instantiate(generatePlate);
 				gg.transform.parent = gridObj.transform;
 				gg.transform.localScale = new Vector3(1f,1f,1f);
 				gg.GetComponent<WeaponListPlate>().plateType = 1;
@@ -106,7 +106,7 @@ public class WeaponWindow : MonoBehaviour {
 		//武器を変更する。
 		Destroy(setting.gameControoler.weaponObj);
 		GameObject prefab = Resources.Load("Weapon/Weapon@T"+PlayerPrefs.GetInt ("QuipedArmer6_"+GlobalParam.playerDataIndex)) as GameObject;
-		setting.gameControoler.weaponObj = Instantiate(prefab) as GameObject;
+		setting.gameControoler.weaponObj = Instantiate(prefab);
 
 
 		//２回目はOFF
