@@ -377,8 +377,7 @@ public class WeaponListPlate : MonoBehaviour {
 					PlayerPrefs.SetInt("WeapnLevel"+GlobalParam.playerDataIndex,PlayerPrefs.GetInt("WeapnLevel"+GlobalParam.playerDataIndex)+buyCount);
 					
 					//ログ用
-					long logv=long.Parse( PlayerPrefs.GetString("GiftMissonProgress6"));
-					PlayerPrefs.SetString("GiftMissonProgress6",(logv+buyCount).ToString());
+					PlayerPrefs.SetString("GiftMissonProgress6",(long.Parse( PlayerPrefs.GetString("GiftMissonProgress6"))+buyCount).ToString());
 
 
 					//金貨表記と武器プレートを再生成

@@ -60,8 +60,7 @@ public class WeaponWindow : MonoBehaviour {
 
 
 	void DellListPlate () {
-		WeaponListPlate[] characterListPlateArray = gridObj.GetComponentsInChildren<WeaponListPlate>();
-		foreach(WeaponListPlate plate in characterListPlateArray) {
+		foreach(WeaponListPlate plate in gridObj.GetComponentsInChildren<WeaponListPlate>()) {
 			//レベルアッププレートを除いてはリソース解放（レベルアッププレートはリスト配置を維持する）
 			if(plate.gameObject.name == "WeaponLevelUPSkillPlate"){
 				plate.InstancePlate ();
@@ -73,8 +72,7 @@ public class WeaponWindow : MonoBehaviour {
 
 	//既存のリストを更新
 	public void ReflashListPlate (){
-		WeaponListPlate[] characterListPlateArray = gridObj.GetComponentsInChildren<WeaponListPlate>();
-		foreach(WeaponListPlate plate in characterListPlateArray) {
+		foreach(WeaponListPlate plate in gridObj.GetComponentsInChildren<WeaponListPlate>()) {
 			plate.InstancePlate ();
 		}
 		gridObj.GetComponent<UIGrid> ().enabled = true;
