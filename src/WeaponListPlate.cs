@@ -268,49 +268,49 @@ public class WeaponListPlate : MonoBehaviour {
 
 	//効果のテキスト作成
 	string KoukaTextBuild(){
-		float text1 = 0;
-		string text2=string.Empty;
+		float value = 0;
+		string text=string.Empty;
 		switch (plateType) {
 		case 0:
 			// This uses the same step as SkillTextBuild; the shown gain is the next term of its
 			// series.
 			float tikaram = Mathf.Max(5,5 + (PlayerPrefs.GetInt ("WeponNum")-1)*5);
 		
-			text1 = ItemData.WeaponDatas[PlayerPrefs.GetInt ("WeponNum"), 3]+ tikaram*(PlayerPrefs.GetInt("WeapnLevel"+GlobalParam.playerDataIndex));
+			value = ItemData.WeaponDatas[PlayerPrefs.GetInt ("WeponNum"), 3]+ tikaram*(PlayerPrefs.GetInt("WeapnLevel"+GlobalParam.playerDataIndex));
 		
-			text2 = "+"+text1+"%";
+			text = "+"+value+"%";
 			break;
 		case 1:
-			text1 = ItemData.WeaponSkillDatas[ID,5];
+			value = ItemData.WeaponSkillDatas[ID,5];
 			// Skill types 6 and 7 store their values scaled by 100 and type 12 by 10, so they are
 			// divided here only for display.
 			switch((long)ItemData.WeaponSkillDatas[ID,3]){
 			case 6:
 				//通常攻撃ダメージ上昇
-				text2 = "+"+text1/100+"%";
+				text = "+"+value/100+"%";
 				break;
 			case 7:
 				//攻撃速度上昇
-				text2 = "+"+text1/100+"%";
+				text = "+"+value/100+"%";
 				break;
 			case 12:
 				//獲得金貨の増加
-				text2 = "+"+text1/10+"%";
+				text = "+"+value/10+"%";
 				break;
 			default:
-				text2 = "+"+text1 +"%";
+				text = "+"+value +"%";
 				break;
 			}
 			break;
 		}
-		return text2;
+		return text;
 	}
 
 
 
 	//必要金額計算
 	int NeedGold () {
-		int ngg = 0;
+		int cost = 0;
 		switch (plateType) {
 		case 0:
 			//武器レベル
@@ -320,19 +320,19 @@ public class WeaponListPlate : MonoBehaviour {
 			// current gold. The cost for level n is col0 + col1*n.
 			buyCount=0;
 
-			int ggx=0;
+			int affordableCost=0;
 			for(int xx = 0;xx<GlobalParam.weponLevelUpTime;xx++){
 				long nextLevel = level+buyCount+1;
 				if(ItemData.WeaponDatas [PlayerPrefs.GetInt ("WeponNum"), 4]>nextLevel||ItemData.WeaponDatas [PlayerPrefs.GetInt ("WeponNum"), 4]==-1){
-					ngg = ngg + (int)(ItemData.WeaponDatas [PlayerPrefs.GetInt ("WeponNum"), 0] + (ItemData.WeaponDatas [PlayerPrefs.GetInt ("WeponNum"), 1] * nextLevel));
-					if(GlobalParam.haveGem>=ngg){
+					cost = cost + (int)(ItemData.WeaponDatas [PlayerPrefs.GetInt ("WeponNum"), 0] + (ItemData.WeaponDatas [PlayerPrefs.GetInt ("WeponNum"), 1] * nextLevel));
+					if(GlobalParam.haveGem>=cost){
 						buyCount = buyCount+1;
-						ggx = ngg;
+						affordableCost = cost;
 					}else{
-						// When the first level is not affordable, ngg keeps that level's price, so
+						// When the first level is not affordable, cost keeps that level's price, so
 						// the label shows what one level costs and the button stays disabled.
 						if(buyCount>0){
-							ngg = ggx;
+							cost = affordableCost;
 						}
 						break;
 					}
@@ -343,9 +343,9 @@ public class WeaponListPlate : MonoBehaviour {
 			break;
 		case 1:
 			if(!PlayerPrefs.HasKey("WeaponAbirty" + ID)){
-				ngg =(int)ItemData.WeaponSkillDatas[ID, 1];
+				cost =(int)ItemData.WeaponSkillDatas[ID, 1];
 			}else{
-				ngg =(int)(ItemData.WeaponSkillDatas[ID, 1]+ItemData.WeaponSkillDatas[ID, 2] * PlayerPrefs.GetInt("WeaponAbirty" + ID));
+				cost =(int)(ItemData.WeaponSkillDatas[ID, 1]+ItemData.WeaponSkillDatas[ID, 2] * PlayerPrefs.GetInt("WeaponAbirty" + ID));
 			}
 			break;
 		}
@@ -353,7 +353,7 @@ public class WeaponListPlate : MonoBehaviour {
 		if(buyCount==0)
 			buyCount=1;
 
-		return ngg;
+		return cost;
 	}
 	
 	//購入ボタン
@@ -411,9 +411,9 @@ public class WeaponListPlate : MonoBehaviour {
 					// this pool.
 					for(int xx = 0;xx<ItemData.WeaponSkillDatas.GetLength(0);xx++){
 						if(ItemData.WeaponSkillDatas[xx,7]==PlayerPrefs.GetInt ("WeponNum") ){
-							int x = (int)(ItemData.WeaponSkillDatas [xx, 4] + ItemData.WeaponSkillDatas [xx,  5] *(PlayerPrefs.GetInt ("WeaponAbirty"+xx)-1));
+							int finalValue = (int)(ItemData.WeaponSkillDatas [xx, 4] + ItemData.WeaponSkillDatas [xx,  5] *(PlayerPrefs.GetInt ("WeaponAbirty"+xx)-1));
 							
-							PlayerPrefs.SetInt ("MasterAbrtyiNum" + ItemData.WeaponSkillDatas [xx, 3], PlayerPrefs.GetInt ("MasterAbrtyiNum" + ItemData.WeaponSkillDatas [xx, 3]) + x);
+							PlayerPrefs.SetInt ("MasterAbrtyiNum" + ItemData.WeaponSkillDatas [xx, 3], PlayerPrefs.GetInt ("MasterAbrtyiNum" + ItemData.WeaponSkillDatas [xx, 3]) + finalValue);
 						}
 					}
 
@@ -474,9 +474,9 @@ public class WeaponListPlate : MonoBehaviour {
 	}
 
 	bool CheckNextWeapon () {
-		bool x=false;
+		bool allMastered=false;
 		if (ItemData.WeaponDatas [PlayerPrefs.GetInt ("WeponNum"), 5]==PlayerPrefs.GetInt ("MasterCount" + PlayerPrefs.GetInt ("WeponNum")))
-			x=true;
-		return x;
+			allMastered=true;
+		return allMastered;
 	}
 }
