@@ -28,8 +28,8 @@ public class BattleControoler : MonoBehaviour {
 		}else{
 				bgNum=19;
 		}
-		int num = UnityEngine.Random.Range(0,bgNum);
-		GameObject Floor  = Resources.Load("Floor/Floor_"+num) as GameObject;
+		int floorNum = UnityEngine.Random.Range(0,bgNum);
+		GameObject Floor  = Resources.Load("Floor/Floor_"+floorNum) as GameObject;
 		Vector3 pos = new Vector3(Floor.transform.position.x,Floor.transform.position.y-0.3f,Floor.transform.position.z);
 		GameObject.Instantiate(Floor,pos,Floor.transform.rotation);
 	}

@@ -378,23 +378,23 @@ public class SkillListPlate : MonoBehaviour {
 	/// return.
 	/// </summary>
 	double NeedGold(){
-		double num = 0;
-		int s;
-		double n;
+		double price = 0;
+		int level;
+		double total;
 		switch(plateType){
 			case 0:
-				s = PlayerPrefs.GetInt("unitLevel" + GlobalParam.playerDataIndex);
+				level = PlayerPrefs.GetInt("unitLevel" + GlobalParam.playerDataIndex);
 				buyCount = 0;
-				n = 0;
-				num = GetLevelUpGold(s, 1);
+				total = 0;
+				price = GetLevelUpGold(level, 1);
 				// Adds up the cost of each further level while the total stays affordable, up to
 				// playerLevelUpTime levels. If not even one is affordable, the price shown is the
 				// cost of a single level.
 				for(int i = 0; i < GlobalParam.playerLevelUpTime; i++) {
-					n+=GetLevelUpGold(s, i+1);
-					if(GlobalParam.haveGold >= n) {
+					total+=GetLevelUpGold(level, i+1);
+					if(GlobalParam.haveGold >= total) {
 						buyCount = i + 1;
-						num = n;
+						price = total;
 					}else{
 						break;
 					}
@@ -405,15 +405,15 @@ public class SkillListPlate : MonoBehaviour {
 				// amounts.
 				if(!PlayerPrefs.HasKey("Abirty" + ID)) {
 					if(ID == 0) {
-						num = 50;
+						price = 50;
 					} else if(ID == 8) {
-						num = 1000;
+						price = 1000;
 					} else {
-						num = SkillData.SkillDatas[ID, 1] / 2;
+						price = SkillData.SkillDatas[ID, 1] / 2;
 					}
 				}else{
 					// Example: at skill level 2 the price is col1 * col2 * 2 * 11^1.
-					num = SkillData.SkillDatas[ID, 1] * SkillData.SkillDatas[ID, 2] * PlayerPrefs.GetInt("Abirty" + ID) * Mathf.Pow((10 + (PlayerPrefs.GetInt("Abirty" + ID) - 1)), (PlayerPrefs.GetInt("Abirty" + ID) - 1));
+					price = SkillData.SkillDatas[ID, 1] * SkillData.SkillDatas[ID, 2] * PlayerPrefs.GetInt("Abirty" + ID) * Mathf.Pow((10 + (PlayerPrefs.GetInt("Abirty" + ID) - 1)), (PlayerPrefs.GetInt("Abirty" + ID) - 1));
 				}
 				break;
 			default :
@@ -422,7 +422,7 @@ public class SkillListPlate : MonoBehaviour {
 		if(buyCount == 0) {
 			buyCount = 1;
 		}
-		return num;
+		return price;
 	}
 
 	/// <summary>
@@ -431,9 +431,9 @@ public class SkillListPlate : MonoBehaviour {
 	/// </summary>
 	double GetLevelUpGold(int level, int buyCount){
 		int LV = level + buyCount;
-		double npc = unitDetealWindow.setting.Floor(unitDetealWindow.setting.Floor((unitDetealWindow.setting.Pow(LV, 3f) / 90d) + LV));
-		npc -= npc * (GlobalParam.abirtyBunas[23] / 100d);
-		return npc;
+		double gold = unitDetealWindow.setting.Floor(unitDetealWindow.setting.Floor((unitDetealWindow.setting.Pow(LV, 3f) / 90d) + LV));
+		gold -= gold * (GlobalParam.abirtyBunas[23] / 100d);
+		return gold;
 	}
 
 

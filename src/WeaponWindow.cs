@@ -44,13 +44,13 @@ public class WeaponWindow : MonoBehaviour {
 		// and column 5 is the count.
 		for(int i =(int)ItemData.WeaponDatas[PlayerPrefs.GetInt ("QuipedArmer6_"+GlobalParam.playerDataIndex),6];i<ItemData.WeaponDatas[PlayerPrefs.GetInt ("QuipedArmer6_"+GlobalParam.playerDataIndex),6]+ItemData.WeaponDatas[PlayerPrefs.GetInt ("QuipedArmer6_"+GlobalParam.playerDataIndex),5];i++){
 			if(ItemData.WeaponSkillDatas[i,7]==PlayerPrefs.GetInt ("WeponNum")){
-				GameObject gg = Instantiate(generatePlate);
-				gg.transform.parent = gridObj.transform;
-				gg.transform.localScale = new Vector3(1f,1f,1f);
-				gg.GetComponent<WeaponListPlate>().plateType = 1;
-				gg.GetComponent<WeaponListPlate>().weaponWindow = this;
-				gg.GetComponent<WeaponListPlate>().ID = i;
-				gg.GetComponent<WeaponListPlate>().InstancePlate();
+				GameObject plate = Instantiate(generatePlate);
+				plate.transform.parent = gridObj.transform;
+				plate.transform.localScale = new Vector3(1f,1f,1f);
+				plate.GetComponent<WeaponListPlate>().plateType = 1;
+				plate.GetComponent<WeaponListPlate>().weaponWindow = this;
+				plate.GetComponent<WeaponListPlate>().ID = i;
+				plate.GetComponent<WeaponListPlate>().InstancePlate();
 			}
 		}
 		// Re-enabling UIGrid makes NGUI lay out the children again after plates are added or
