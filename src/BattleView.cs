@@ -212,9 +212,9 @@ public class BattleView : MonoBehaviour
 			if(effectID == 0)
 			{
 				_pos = setting.enemyControoler[targetDataIndex].centerPos;
-				// slashEffCount is truncated and used as a row index into both rotation tables, so
+				// slashEffCount is used as a row index into both rotation tables, so
 				// it must stay below their row count.
-				int cnt = (int)setting.playerControoler.slashEffCount;
+				int cnt = setting.playerControoler.slashEffCount;
 				Quaternion q0 = Quaternion.Euler(new Vector3(setting.playerControoler.slashEffRotate0[cnt,0],setting.playerControoler.slashEffRotate0[cnt,1],setting.playerControoler.slashEffRotate0[cnt,2]));
 				Quaternion q1 = Quaternion.Euler(new Vector3(setting.playerControoler.slashEffRotate1[cnt,0],setting.playerControoler.slashEffRotate1[cnt,1],setting.playerControoler.slashEffRotate1[cnt,2]));
 				
@@ -245,7 +245,7 @@ public class BattleView : MonoBehaviour
 			else if(effectID == 1)
 			{
 				_pos = setting.enemyControoler[targetDataIndex].centerPos;
-				int cnt = (int)setting.playerControoler.slashEffCount;
+				int cnt = setting.playerControoler.slashEffCount;
 				Quaternion q1 = Quaternion.Euler(new Vector3(setting.playerControoler.slashEffRotate1[cnt,0],setting.playerControoler.slashEffRotate1[cnt,1],setting.playerControoler.slashEffRotate1[cnt,2]));
 				
 				GameObject obj ;
@@ -262,7 +262,7 @@ public class BattleView : MonoBehaviour
 			else if(effectID == 2)
 			{
 				_pos = setting.enemyControoler[targetDataIndex].centerPos;
-				int cnt = (int)setting.playerControoler.slashEffCount;
+				int cnt = setting.playerControoler.slashEffCount;
 				Quaternion q1 = Quaternion.Euler(new Vector3(setting.playerControoler.slashEffRotate1[cnt,0],setting.playerControoler.slashEffRotate1[cnt,1],setting.playerControoler.slashEffRotate1[cnt,2]));
 				
 				GameObject obj ;

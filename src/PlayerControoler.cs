@@ -90,11 +90,11 @@ public class PlayerControoler : MonoBehaviour {
 
 		//persistant bunas
 		if (GlobalParam.buffTime > 0f) {
-			buffObj = Instantiate (setting.MagicObj [2], gameObject.transform.position, setting.MagicObj [tmoMagicID].transform.rotation) as GameObject;
+			buffObj = Instantiate (setting.MagicObj [2], gameObject.transform.position, setting.MagicObj [tmoMagicID].transform.rotation);
 			StartCoroutine("BuffTimeCount");
 		}
 		if (GlobalParam.goldUpTime > 0f) {
-			goldUPObj = Instantiate (setting.MagicObj [3], gameObject.transform.position, setting.MagicObj [tmoMagicID].transform.rotation) as GameObject;
+			goldUPObj = Instantiate (setting.MagicObj [3], gameObject.transform.position, setting.MagicObj [tmoMagicID].transform.rotation);
 			StartCoroutine("GoldTimeCount");
 		}
 		if (GlobalParam.PetBustBunasTime > 0f) {
@@ -113,7 +113,7 @@ public class PlayerControoler : MonoBehaviour {
 			GlobalParam.AutoCounterNum = GlobalParam.abirtyBunas[35];
 		}
 		if(PlayerPrefs.GetInt("PrestageBunasNum")>0){
-			setting.prestagePowerEffInstanceObj = Instantiate(setting.prestagePowerEff,gameObject.transform.position,setting.prestagePowerEff.transform.rotation) as GameObject;
+			setting.prestagePowerEffInstanceObj = Instantiate(setting.prestagePowerEff,gameObject.transform.position,setting.prestagePowerEff.transform.rotation);
 		}
 	}
 
@@ -145,7 +145,7 @@ public class PlayerControoler : MonoBehaviour {
 			if (attackEnableFlg||!avatar.isActiveAndEnabled) {
 				GlobalParam.tapCount++;
 				attackEnableFlg = false;
-				float delay = (float)0.6f;
+				float delay = 0.6f;
 				float delay2 = (float)0.2;
 
 				if(PlayerPrefs.GetInt("Abirty0")!=0){
@@ -267,7 +267,7 @@ public class PlayerControoler : MonoBehaviour {
 			if (slashEffCount <= 2) {
 				characterControoler.setting.Pool.InstangeObj5 (effpos, efframe);
 			} else {
-				GameObject slashEff = Instantiate (characterControoler.setting.counterEff, effpos, efframe) as GameObject;
+				GameObject slashEff = Instantiate (characterControoler.setting.counterEff, effpos, efframe);
 				Destroy (slashEff, 0.5f);
 			}
 			Invoke("ResetTmpClipName",1.5f);
@@ -374,7 +374,7 @@ public class PlayerControoler : MonoBehaviour {
 			// attack. The damage is spread over 6 hits.
 			double atk6 = ATK*(SkillData.SkillDatas[6,3]+abirtyBunasNum*100f+SkillData.SkillDatas[6,4]*(PlayerPrefs.GetInt("Abirty6")-1))/100f*(1f+GlobalParam.abirtyBunas[15]/100f)/(fa7);
 			Vector3 swspos = new Vector3(0.1f,-0.29f,-0.32f);
-			GameObject atkobj = Instantiate(characterControoler.setting.jumpAttackEff,swspos,characterControoler.setting.jumpAttackEff.transform.rotation) as GameObject;
+			GameObject atkobj = Instantiate(characterControoler.setting.jumpAttackEff,swspos,characterControoler.setting.jumpAttackEff.transform.rotation);
 								atkobj.GetComponent<MulchHit>().StartMulChiHit(characterControoler, 0.1f ,fa7 ,-1 ,atk6, effectID,false);
 								// The spawned effect owns the hits and is destroyed after 1 s by
 								// this script, so MulchHit must not delete it itself.
@@ -592,7 +592,7 @@ public class PlayerControoler : MonoBehaviour {
 	//カウンター終了
 	void EndCounter () {
 		if (parySuccseceFlg) {
-						GameObject guardEff = Instantiate (characterControoler.setting.guardEff, centerPos, characterControoler.setting.guardEff.gameObject.transform.rotation) as GameObject;
+						GameObject guardEff = Instantiate (characterControoler.setting.guardEff, centerPos, characterControoler.setting.guardEff.gameObject.transform.rotation);
 						Destroy (guardEff, 1);
 						characterControoler.setting.soundController.SoundPlay(14);
 
@@ -803,7 +803,7 @@ public class PlayerControoler : MonoBehaviour {
 
 		// Spell 4 spawns no object, so spawnObj stays null for it and is not used in its case.
 		if (tmoMagicID != 4) {
-			spawnObj = Instantiate (characterControoler.setting.MagicObj [tmoMagicID], spawnPos, characterControoler.setting.MagicObj [tmoMagicID].transform.rotation) as GameObject;
+			spawnObj = Instantiate (characterControoler.setting.MagicObj [tmoMagicID], spawnPos, characterControoler.setting.MagicObj [tmoMagicID].transform.rotation);
 		}
 		double magicATK = 0f;
 
