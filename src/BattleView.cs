@@ -309,9 +309,8 @@ public class BattleView : MonoBehaviour
 	}
 	void InstanceTextObj(int targetDataIndex,double damage,bool deadAttack,bool criticalFlg)
 	{
-		int _tmpTarget = targetDataIndex;
 		
-		if(_tmpTarget != -1)
+		if(targetDataIndex != -1)
 		{
 			Vector3 targetPos = setting.enemyControoler[targetDataIndex]._tramsForm.position;
 			GameObject obj= setting.Pool.InstangeObj1( targetPos , DamageText.transform.rotation);

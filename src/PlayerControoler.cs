@@ -386,8 +386,7 @@ public class PlayerControoler : MonoBehaviour {
 			if(GlobalParam.abirtyBunas[41]>0){
 				abirtyBunasNum = GlobalParam.abirtyBunas[2]/100f*(GlobalParam.abirtyBunas[41]/100f);
 			}
-			double atk4 = atk*(1f+abirtyBunasNum+GlobalParam.abirtyBunas[38]/100f);
-								characterControoler.DoAttack (-1, atk4, effectID, -1, false);
+								characterControoler.DoAttack (-1, atk*(1f+abirtyBunasNum+GlobalParam.abirtyBunas[38]/100f), effectID, -1, false);
 						}
 				}
 	}
