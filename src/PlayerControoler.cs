@@ -24,7 +24,7 @@ public class PlayerControoler : MonoBehaviour {
 
 	private bool DamageFlg;
 
-	private int tmoMagicID;
+	private int tmpMagicID;
 
 	private int finishAttackMaxCount = 15;
 	private int finishAttackCount = 0;
@@ -90,11 +90,11 @@ public class PlayerControoler : MonoBehaviour {
 
 		//persistant bunas
 		if (GlobalParam.buffTime > 0f) {
-			buffObj = Instantiate (setting.MagicObj [2], gameObject.transform.position, setting.MagicObj [tmoMagicID].transform.rotation);
+			buffObj = Instantiate (setting.MagicObj [2], gameObject.transform.position, setting.MagicObj [tmpMagicID].transform.rotation);
 			StartCoroutine("BuffTimeCount");
 		}
 		if (GlobalParam.goldUpTime > 0f) {
-			goldUPObj = Instantiate (setting.MagicObj [3], gameObject.transform.position, setting.MagicObj [tmoMagicID].transform.rotation);
+			goldUPObj = Instantiate (setting.MagicObj [3], gameObject.transform.position, setting.MagicObj [tmpMagicID].transform.rotation);
 			StartCoroutine("GoldTimeCount");
 		}
 		if (GlobalParam.PetBustBunasTime > 0f) {
@@ -737,7 +737,7 @@ public class PlayerControoler : MonoBehaviour {
 		// Setting counterFlg blocks taps during the cast. attackEnableFlgOn clears both flags 0.9
 		// s later, after the spell object spawns at 0.7 s.
 		if (!DamageFlg&&!DoMagicFlg) {
-			tmoMagicID = ID;
+			tmpMagicID = ID;
 			avatar.Play ("Spell");
 			AllChancelInvog ();
 			Invoke("attackEnableFlgOn",0.9f);
@@ -765,16 +765,16 @@ public class PlayerControoler : MonoBehaviour {
 		double attackEnemyHP = 0;
 		// Ability bonus 1 lowers the MP cost by a percentage, never below 1. For example, a cost
 		// of 20 with a 25% bonus costs 15.
-		float mpGain = SkillData.MagicDatas[tmoMagicID,1]* (1f - GlobalParam.abirtyBunas [1] / 100f);
+		float mpGain = SkillData.MagicDatas[tmpMagicID,1]* (1f - GlobalParam.abirtyBunas [1] / 100f);
 		if (mpGain < 1f) {
 			mpGain = 1f;
 		}
 		GlobalParam.nowMP -= mpGain;
 		PlayerPrefs.SetFloat ("NowMP", GlobalParam.nowMP);
 		characterControoler.setting.magicControoler.ShowMagicWindow ();
-		characterControoler.setting.magicControoler.magicIcon [tmoMagicID].StartRetyage ();
+		characterControoler.setting.magicControoler.magicIcon [tmpMagicID].StartRetyage ();
 		Vector3 spawnPos;
-		switch (tmoMagicID) {
+		switch (tmpMagicID) {
 		case 0:
 			// Picks the standby enemy with the highest HP. If none qualifies, the index stays at
 			// 0.
@@ -801,23 +801,23 @@ public class PlayerControoler : MonoBehaviour {
 		GameObject spawnObj = null;
 
 		// Spell 4 spawns no object, so spawnObj stays null for it and is not used in its case.
-		if (tmoMagicID != 4) {
-			spawnObj = Instantiate (characterControoler.setting.MagicObj [tmoMagicID], spawnPos, characterControoler.setting.MagicObj [tmoMagicID].transform.rotation);
+		if (tmpMagicID != 4) {
+			spawnObj = Instantiate (characterControoler.setting.MagicObj [tmpMagicID], spawnPos, characterControoler.setting.MagicObj [tmpMagicID].transform.rotation);
 		}
 		double magicATK = 0f;
 
-		switch (tmoMagicID) {
+		switch (tmpMagicID) {
 		case 0:
 				// The per-level step grows by 1.65 each level. For example, at level 3, base 100
 				// and step 10: ATK*(100 + 10*2.7225)/100 ≈ 1.27*ATK.
-				magicATK = ATK*(SkillData.SkillDatas[SkillData.MagicDatas[tmoMagicID,0],3]+SkillData.SkillDatas[SkillData.MagicDatas[tmoMagicID,0],4]*Mathf.Pow(1.65f,(PlayerPrefs.GetInt("Abirty"+SkillData.MagicDatas[tmoMagicID,0])-1)))/100;
+				magicATK = ATK*(SkillData.SkillDatas[SkillData.MagicDatas[tmpMagicID,0],3]+SkillData.SkillDatas[SkillData.MagicDatas[tmpMagicID,0],4]*Mathf.Pow(1.65f,(PlayerPrefs.GetInt("Abirty"+SkillData.MagicDatas[tmpMagicID,0])-1)))/100;
 				magicATK += magicATK*GlobalParam.abirtyBunas[2]/100f;
 				spawnObj.GetComponent<MulchHit>().subEff = 3;
 				spawnObj.GetComponent<MulchHit>().StartMulChiHit(characterControoler,0f,1,attackEnemyIndex,magicATK,0, false);
 				characterControoler.setting.soundController.SoundPlay(21);
 			break;
 		case 1:
-				magicATK = ATK*(SkillData.SkillDatas[SkillData.MagicDatas[tmoMagicID,0],3]+SkillData.SkillDatas[SkillData.MagicDatas[tmoMagicID,0],4]*Mathf.Pow(1.65f,(PlayerPrefs.GetInt("Abirty"+SkillData.MagicDatas[tmoMagicID,0])-1)))/100;
+				magicATK = ATK*(SkillData.SkillDatas[SkillData.MagicDatas[tmpMagicID,0],3]+SkillData.SkillDatas[SkillData.MagicDatas[tmpMagicID,0],4]*Mathf.Pow(1.65f,(PlayerPrefs.GetInt("Abirty"+SkillData.MagicDatas[tmpMagicID,0])-1)))/100;
 				magicATK += magicATK*GlobalParam.abirtyBunas[2]/100f;
 				// Spell 1 lands as 50 hits, 0.2 s apart, on no fixed target.
 				spawnObj.GetComponent<MulchHit>().StartMulChiHit(characterControoler,0.2f,50,-1,magicATK,0, false);
@@ -831,7 +831,7 @@ public class PlayerControoler : MonoBehaviour {
 			characterControoler.setting.soundController.SoundPlay(22);
 			break;
 		case 3:
-			GlobalParam.AttackGoldBunas = (SkillData.SkillDatas[SkillData.MagicDatas[tmoMagicID,0],3]+SkillData.SkillDatas[SkillData.MagicDatas[tmoMagicID,0],4]*(PlayerPrefs.GetInt("Abirty"+SkillData.MagicDatas[tmoMagicID,0])-1))/100f;
+			GlobalParam.AttackGoldBunas = (SkillData.SkillDatas[SkillData.MagicDatas[tmpMagicID,0],3]+SkillData.SkillDatas[SkillData.MagicDatas[tmpMagicID,0],4]*(PlayerPrefs.GetInt("Abirty"+SkillData.MagicDatas[tmpMagicID,0])-1))/100f;
 			GlobalParam.goldUpTime = 30.0f * (1f+GlobalParam.abirtyBunas [33] / 100f);
 
 			StartCoroutine("GoldTimeCount");
@@ -840,7 +840,7 @@ public class PlayerControoler : MonoBehaviour {
 
 			break;
 		case 4:
-			GlobalParam.PetBustBunas = (SkillData.SkillDatas[SkillData.MagicDatas[tmoMagicID,0],3]+SkillData.SkillDatas[SkillData.MagicDatas[tmoMagicID,0],4]*(PlayerPrefs.GetInt("Abirty"+SkillData.MagicDatas[tmoMagicID,0])-1))/100f;
+			GlobalParam.PetBustBunas = (SkillData.SkillDatas[SkillData.MagicDatas[tmpMagicID,0],3]+SkillData.SkillDatas[SkillData.MagicDatas[tmpMagicID,0],4]*(PlayerPrefs.GetInt("Abirty"+SkillData.MagicDatas[tmpMagicID,0])-1))/100f;
 			GlobalParam.PetBustBunasTime = 60.0f * (1f+GlobalParam.abirtyBunas [33] / 100f);
 			StartCoroutine("DragonGuffTimeCount");
 			characterControoler.setting.petControoler.StartPetBurst();
