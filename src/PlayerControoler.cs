@@ -319,63 +319,63 @@ public class PlayerControoler : MonoBehaviour {
 			atk *= (SkillData.SkillDatas[SkillData.MagicDatas[2,0],3]+SkillData.SkillDatas[SkillData.MagicDatas[2,0],4]*PlayerPrefs.GetInt("Abirty"+SkillData.MagicDatas[2,0]))/100f;
 		}
 		if (parySuccseceFlg) {
-						int shits = 3;
+						int hitNum = 3;
 						parySuccseceFlg = false;
 						counterFlg = false;
 			float abirtyBunasNum = 0f;
 			if(GlobalParam.abirtyBunas[41]>0){
 				abirtyBunasNum = GlobalParam.abirtyBunas[2]/100f*(GlobalParam.abirtyBunas[41]/100f);
 				}
-			// Counter damage is split over shits hits. For example, with atk 100 and both bonuses
+			// Counter damage is split over hitNum hits. For example, with atk 100 and both bonuses
 			// at 0: 100*10*1/3*1.1 ≈ 366.7 per hit, about 1100 in total. The dodge version has no
 			// 1.1 factor.
-			double atk2 = atk*10*(1f+abirtyBunasNum+GlobalParam.abirtyBunas[14]/100f)/(shits)*1.1f;
+			double hitAtk = atk*10*(1f+abirtyBunasNum+GlobalParam.abirtyBunas[14]/100f)/(hitNum)*1.1f;
 
 			if(parfectCounterAttackFlg){
-				atk2 += atk2*GlobalParam.abirtyBunas[34]/100f;
+				hitAtk += hitAtk*GlobalParam.abirtyBunas[34]/100f;
 				parfectCounterAttackFlg = false;
 			}
-						gameObject.AddComponent<MulchHit>().StartMulChiHit(characterControoler, 0.125f ,shits ,-1 ,atk2, effectID, true);
+						gameObject.AddComponent<MulchHit>().StartMulChiHit(characterControoler, 0.125f ,hitNum ,-1 ,hitAtk, effectID, true);
 				} else if (voidSuccseceFlg) {
 						voidSuccseceFlg = false;
 						counterFlg = false;
-						int mch = 3;
+						int hitNum = 3;
 			float abirtyBunasNum = 0f;
 			if(GlobalParam.abirtyBunas[41]>0){
 				abirtyBunasNum = GlobalParam.abirtyBunas[2]/100f*(GlobalParam.abirtyBunas[41]/100f);
 			}
-			double atkr = atk*10*(1+abirtyBunasNum+GlobalParam.abirtyBunas[14]/100f)/(mch);
+			double hitAtk = atk*10*(1+abirtyBunasNum+GlobalParam.abirtyBunas[14]/100f)/(hitNum);
 
 			if(parfectCounterAttackFlg){
-				atkr += atkr*GlobalParam.abirtyBunas[34]/100f;
+				hitAtk += hitAtk*GlobalParam.abirtyBunas[34]/100f;
 				parfectCounterAttackFlg = false;
 			}
-						gameObject.AddComponent<MulchHit>().StartMulChiHit(characterControoler, 0.125f ,mch ,-1 ,atkr, effectID, true);
+						gameObject.AddComponent<MulchHit>().StartMulChiHit(characterControoler, 0.125f ,hitNum ,-1 ,hitAtk, effectID, true);
 				} else {
 						if (finishAttackCount >= finishAttackMaxCount) {
-								int fa3 = 3;
+								int hitNum = 3;
 			float abirtyBunasNum = 0f;
 			if(GlobalParam.abirtyBunas[41]>0){
 				abirtyBunasNum = GlobalParam.abirtyBunas[2]/100f*(GlobalParam.abirtyBunas[41]/100f);
 			}
 			// For example, with ATK 100, SkillDatas[0,3] = 200, [0,4] = 10, level 3, no ability
 			// bonuses: 100*(200 + 10*2)/100/3 ≈ 73.3 per hit over 3 hits.
-			double atk3 = atk*(SkillData.SkillDatas[0,3]+abirtyBunasNum*100f+SkillData.SkillDatas[0,4]*(PlayerPrefs.GetInt("Abirty0")-1))/100f*(1f+GlobalParam.abirtyBunas[15]/100f)/(fa3);
-								gameObject.AddComponent<MulchHit>().StartMulChiHit(characterControoler, 0.125f ,fa3 ,-1 ,atk3, effectID, true);
+			double hitAtk = atk*(SkillData.SkillDatas[0,3]+abirtyBunasNum*100f+SkillData.SkillDatas[0,4]*(PlayerPrefs.GetInt("Abirty0")-1))/100f*(1f+GlobalParam.abirtyBunas[15]/100f)/(hitNum);
+								gameObject.AddComponent<MulchHit>().StartMulChiHit(characterControoler, 0.125f ,hitNum ,-1 ,hitAtk, effectID, true);
 								finishAttackCount = 0;
 						} else if (jumpAttackCount >= jumpAttackMaxCount) {
 								jumpAttackCount = 0;
-								int fa7 = 6;
+								int hitNum = 6;
 			float abirtyBunasNum = 0f;
 			if(GlobalParam.abirtyBunas[41]>0){
 				abirtyBunasNum = GlobalParam.abirtyBunas[2]/100f*(GlobalParam.abirtyBunas[41]/100f);
 			}
 			// This uses the raw ATK rather than atk, so the attack buff does not raise the jump
 			// attack. The damage is spread over 6 hits.
-			double atk6 = ATK*(SkillData.SkillDatas[6,3]+abirtyBunasNum*100f+SkillData.SkillDatas[6,4]*(PlayerPrefs.GetInt("Abirty6")-1))/100f*(1f+GlobalParam.abirtyBunas[15]/100f)/(fa7);
+			double hitAtk = ATK*(SkillData.SkillDatas[6,3]+abirtyBunasNum*100f+SkillData.SkillDatas[6,4]*(PlayerPrefs.GetInt("Abirty6")-1))/100f*(1f+GlobalParam.abirtyBunas[15]/100f)/(hitNum);
 			Vector3 swspos = new Vector3(0.1f,-0.29f,-0.32f);
 			GameObject atkobj = Instantiate(characterControoler.setting.jumpAttackEff,swspos,characterControoler.setting.jumpAttackEff.transform.rotation);
-								atkobj.GetComponent<MulchHit>().StartMulChiHit(characterControoler, 0.1f ,fa7 ,-1 ,atk6, effectID,false);
+								atkobj.GetComponent<MulchHit>().StartMulChiHit(characterControoler, 0.1f ,hitNum ,-1 ,hitAtk, effectID,false);
 								// The spawned effect owns the hits and is destroyed after 1 s by
 								// this script, so MulchHit must not delete it itself.
 								atkobj.GetComponent<MulchHit>().ObjDellFlg = false;
@@ -428,15 +428,15 @@ public class PlayerControoler : MonoBehaviour {
 				// so it repeats every hour. For example, 2:03.500 gives 2*60000 + 3000 + 500 =
 				// 123500. Subtracting the enemy attack start time gives the milliseconds since
 				// that attack began.
-				int sec = System.DateTime.Now.Minute*1000*60+System.DateTime.Now.Second*1000+System.DateTime.Now.Millisecond - GlobalParam.enemyAttackStarttime;
+				int elapsedMs = System.DateTime.Now.Minute*1000*60+System.DateTime.Now.Second*1000+System.DateTime.Now.Millisecond - GlobalParam.enemyAttackStarttime;
 				// Any positive delay counts as a successful parry. Above 250 ms it also earns a
 				// counter attack, and above 350 ms, with ability bonus 34 owned, a perfect
 				// counter.
-				if (sec > 0) {
+				if (elapsedMs > 0) {
 							parySuccseceFlg = true;
-							if (sec > 250){
+							if (elapsedMs > 250){
 								counterAttackFlg = true;
-								if (GlobalParam.abirtyBunas[34] > 0&&sec>350) {
+								if (GlobalParam.abirtyBunas[34] > 0&&elapsedMs>350) {
 									parfectCounterAttackFlg = true;
 									setting.battleView.ShowCounterText (2);
 										characterControoler.setting.soundController.SoundPlay(33);
@@ -477,10 +477,10 @@ public class PlayerControoler : MonoBehaviour {
 
 				// The same hour-bounded millisecond clock as the parry check, so block and dodge
 				// windows are measured the same way.
-				int sec = System.DateTime.Now.Minute*1000*60+System.DateTime.Now.Second*1000+System.DateTime.Now.Millisecond - GlobalParam.enemyAttackStarttime;
-				if (sec > 0) {
+				int elapsedMs = System.DateTime.Now.Minute*1000*60+System.DateTime.Now.Second*1000+System.DateTime.Now.Millisecond - GlobalParam.enemyAttackStarttime;
+				if (elapsedMs > 0) {
 							voidSuccseceFlg = true;
-							if (sec > 250){
+							if (elapsedMs > 250){
 								counterAttackFlg = true;
 								
 								// Invoke runs on scaled time, so at a time scale of 0.1 the 0.025
@@ -490,7 +490,7 @@ public class PlayerControoler : MonoBehaviour {
 
 								Invoke ("TimeScalReset", 0.025f);
 								
-								if (GlobalParam.abirtyBunas[34] > 0&&sec>350) {
+								if (GlobalParam.abirtyBunas[34] > 0&&elapsedMs>350) {
 									parfectCounterAttackFlg = true;
 									setting.battleView.ShowCounterText (2);
 									characterControoler.setting.soundController.SoundPlay(33);
@@ -748,9 +748,9 @@ public class PlayerControoler : MonoBehaviour {
 			characterControoler.setting.soundController.SoundPlay(20);
 
 			setting.magicCercle.SetActive(true);
-			ParticleSystem[] snowSystem = setting.magicCercle.GetComponents<ParticleSystem>();
-			for(int snowi=0;snowi<snowSystem.Length;snowi++){
-				snowSystem[snowi].Play();
+			ParticleSystem[] cercleParticles = setting.magicCercle.GetComponents<ParticleSystem>();
+			for(int i=0;i<cercleParticles.Length;i++){
+				cercleParticles[i].Play();
 			}
 			Invoke("HideMagicCercle",1.5f);
 		}
@@ -765,11 +765,11 @@ public class PlayerControoler : MonoBehaviour {
 		double attackEnemyHP = 0;
 		// Ability bonus 1 lowers the MP cost by a percentage, never below 1. For example, a cost
 		// of 20 with a 25% bonus costs 15.
-		float mpGain = SkillData.MagicDatas[tmpMagicID,1]* (1f - GlobalParam.abirtyBunas [1] / 100f);
-		if (mpGain < 1f) {
-			mpGain = 1f;
+		float mpCost = SkillData.MagicDatas[tmpMagicID,1]* (1f - GlobalParam.abirtyBunas [1] / 100f);
+		if (mpCost < 1f) {
+			mpCost = 1f;
 		}
-		GlobalParam.nowMP -= mpGain;
+		GlobalParam.nowMP -= mpCost;
 		PlayerPrefs.SetFloat ("NowMP", GlobalParam.nowMP);
 		characterControoler.setting.magicControoler.ShowMagicWindow ();
 		characterControoler.setting.magicControoler.magicIcon [tmpMagicID].StartRetyage ();
