@@ -173,19 +173,19 @@ public class BattleView : MonoBehaviour
 		// Fraction of clear points still missing, so the bar empties as clearpoint rises. For
 		// example 30 of 120 points gives 1 - 0.25 = 0.75, shown as "压制 75%". A clearMaxpoint of
 		// zero gives an infinite or NaN value.
-		float _tmpInt = 1.0f - ((float)GlobalParam.clearpoint / (float)GlobalParam.clearMaxpoint);
-		bossApeerBar.value = _tmpInt;
+		float remainRate = 1.0f - ((float)GlobalParam.clearpoint / (float)GlobalParam.clearMaxpoint);
+		bossApeerBar.value = remainRate;
 		// Stores the raw clearpoint rather than the shown fraction, so a later read gets points,
 		// not percent.
 		PlayerPrefs.SetInt("BossApperBar",GlobalParam.clearpoint);
 
 		if(GlobalParam.langage == 0)
 		{
-			bossApperBarLabel.text = "压制 "+(int)(_tmpInt * 100)+"%";
+			bossApperBarLabel.text = "压制 "+(int)(remainRate * 100)+"%";
 		}
 		else
 		{
-			bossApperBarLabel.text = "压制 "+(int)(_tmpInt * 100)+"%";
+			bossApperBarLabel.text = "压制 "+(int)(remainRate * 100)+"%";
 		}
 	}
 	public void ShowBossBattleTimeBar()
@@ -382,9 +382,9 @@ public class BattleView : MonoBehaviour
 		counterText.gameObject.SetActive(false);
 	}
 
-	public void ShowGetInfomation(string test,int type){
+	public void ShowGetInfomation(string text,int type){
 
-		getInfomationObj[0].GetComponent<UILabel>().text = test;
+		getInfomationObj[0].GetComponent<UILabel>().text = text;
 		getInfomationObj[0].SetActive(true);
 		// The first call takes both TweenPosition components, one for the slide in and one for the
 		// slide out used by PlayTween. The object needs at least two of them.

@@ -4,7 +4,7 @@ public class DamageText : MonoBehaviour
 {	
 	public int moveType;	
 	public Color healColor;
-	private bool baffFlg;
+	private bool buffFlg;
 	private bool debuffFlg;
 	/// <summary>
 	/// Frame countdown for the buff and debuff drift. The text slows linearly over 60 frames and
@@ -53,7 +53,7 @@ public class DamageText : MonoBehaviour
 	}
 	void Update()
 	{
-		if(baffFlg)
+		if(buffFlg)
 		{
 			upCount--;
 			// The step shrinks with upCount. For example at upCount 30 and 0.016 s per frame, y is
@@ -89,7 +89,7 @@ public class DamageText : MonoBehaviour
 	public void BuffInstanse()
 	{
 		gameObject.transform.position = new Vector3(gameObject.transform.position.x , gameObject.transform.position.y, 0 );
-		baffFlg = true;
+		buffFlg = true;
 	}
 	public void DeBuffInstanse()
 	{
