@@ -181,7 +181,7 @@ public class EnemyControoler : MonoBehaviour {
 			int gem = 1 + type * 2;
 			GlobalParam.haveGem += gem;
 			PlayerPrefs.SetInt("HaveGem", GlobalParam.haveGem);
-			GameObject particle = Instantiate(setting.dropGem, centerPos, setting.dropGem.transform.rotation) as GameObject;
+			GameObject particle = Instantiate(setting.dropGem, centerPos, setting.dropGem.transform.rotation);
 			particle.GetComponent<ParticleSystem>().maxParticles = gem;
 			Destroy(particle, 2f);
 			if(GlobalParam.langage == 0){

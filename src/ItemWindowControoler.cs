@@ -17,7 +17,7 @@ public class ItemWindowControoler : MonoBehaviour {
 		for(int i = 0; i < ItemData.ArmarDatas.GetLength(0); i++){
 			// ArmarLevelのキーがあれば所持している
 			if(ItemData.ArmarDatas[i,1] == slot && PlayerPrefs.HasKey("ArmarLevel"+i)){
-				GameObject plate = Instantiate(generatePlate) as GameObject;
+				GameObject plate = Instantiate(generatePlate);
 				plate.transform.parent = gridObj.transform;
 				plate.transform.localScale = new Vector3(1,1,1);
 				ItemPlate itemPlate = plate.GetComponent<ItemPlate>();

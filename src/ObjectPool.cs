@@ -45,7 +45,7 @@ public class ObjectPool : MonoBehaviour {
 			}
 		}
 		if(obj == null){
-			obj = Instantiate(prefab, pos, rot) as GameObject;
+			obj = Instantiate(prefab, pos, rot);
 			pool[type].Add(obj);
 		}else{
 			obj.transform.position = pos;

@@ -177,7 +177,7 @@ public class YouseiWindow : MonoBehaviour {
 	//魔法石の配置処理
 	void GenNum(){
 		Vector3 pos = new Vector3(0,0,0);
-		GameObject particle = Instantiate(setting.dropGem,pos,setting.dropGem.transform.rotation) as GameObject;
+		GameObject particle = Instantiate(setting.dropGem,pos,setting.dropGem.transform.rotation);
 		int maxParti = 5;
 		particle.GetComponent<ParticleSystem>().maxParticles = maxParti;
 		GlobalParam.haveGem+=tmpGetGem;
