@@ -71,8 +71,7 @@ public class MagicControoler : MonoBehaviour {
 	/// <returns>経過秒数</returns>
 	/// <param name="ID">魔法ID</param>
 	public long GetRetyageTime(int ID){
-		string time = PlayerPrefs.GetString("MagicRetyageTime" + ID);
-		long SaveTime = System.Convert.ToInt64(time);
+		long SaveTime = System.Convert.ToInt64(PlayerPrefs.GetString("MagicRetyageTime" + ID));
 		//プレイヤーが魔法を使用してからの経過時間を計算する。 
 		long retyageTime = (System.DateTime.Now.Ticks - SaveTime)/10000000;
 		return retyageTime;

@@ -178,8 +178,7 @@ public class YouseiWindow : MonoBehaviour {
 	void GenNum(){
 		Vector3 pos = new Vector3(0,0,0);
 		GameObject particle = Instantiate(setting.dropGem,pos,setting.dropGem.transform.rotation);
-		int maxParti = 5;
-		particle.GetComponent<ParticleSystem>().maxParticles = maxParti;
+		particle.GetComponent<ParticleSystem>().maxParticles = 5;
 		GlobalParam.haveGem+=tmpGetGem;
 		PlayerPrefs.SetInt("HaveGem",GlobalParam.haveGem);
 		string achiveText = string.Empty;
