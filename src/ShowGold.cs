@@ -10,7 +10,7 @@ public class ShowGold : MonoBehaviour {
 	public UILabel getGoldLabel;
 	public TweenScale goldSprite;
 
-	int tmGetGem;
+	int tmpGetGem;
 	public UILabel fearyPointLabel;
 	public TweenScale gemSprite;
 
@@ -20,8 +20,8 @@ public class ShowGold : MonoBehaviour {
 		tmpGetGold = GlobalParam.haveGold;
 		getGoldLabel.text = GlobalParam.NumChangeString(tmpGetGold);
 
-		tmGetGem = GlobalParam.haveGem;
-		fearyPointLabel.text = GlobalParam.NumChangeString(tmGetGem);
+		tmpGetGem = GlobalParam.haveGem;
+		fearyPointLabel.text = GlobalParam.NumChangeString(tmpGetGem);
 	}
 
 	void Update(){
@@ -31,7 +31,7 @@ public class ShowGold : MonoBehaviour {
 			GetGoldCounter();
 		}
 
-		if(GlobalParam.haveGem != tmGetGem){
+		if(GlobalParam.haveGem != tmpGetGem){
 			GetFearyPointCounter();
 		}
 	}
@@ -90,34 +90,34 @@ public class ShowGold : MonoBehaviour {
 	/// Gems are integers, so the step of 1 for gaps under 10 always lands exactly on the target.
 	/// </summary>
 	void GetFearyPointCounter(){
-		var n = GlobalParam.haveGem - tmGetGem;
+		var n = GlobalParam.haveGem - tmpGetGem;
 
 		if(n > 0) {
 			if(n < 10) {
-				tmGetGem += 1;
+				tmpGetGem += 1;
 			} else if(n < 100) {
-				tmGetGem += 5;
+				tmpGetGem += 5;
 			} else if(n < 1000) {
-				tmGetGem += 50;
+				tmpGetGem += 50;
 			} else if(n < 10000) {
-				tmGetGem += 500;
+				tmpGetGem += 500;
 			} else {
-				tmGetGem += 5000;
+				tmpGetGem += 5000;
 			}
 		}else if(n < 0){
 			if(n > -10) {
-				tmGetGem -= 1;
+				tmpGetGem -= 1;
 			} else if(n > -100) {
-				tmGetGem -= 5;
+				tmpGetGem -= 5;
 			} else if(n > -1000) {
-				tmGetGem -= 50;
+				tmpGetGem -= 50;
 			} else if(n > -10000) {
-				tmGetGem -= 500;
+				tmpGetGem -= 500;
 			} else {
-				tmGetGem -= 5000;
+				tmpGetGem -= 5000;
 			}
 		}
 
-		fearyPointLabel.text = GlobalParam.NumChangeString(tmGetGem);
+		fearyPointLabel.text = GlobalParam.NumChangeString(tmpGetGem);
 	}
 }
