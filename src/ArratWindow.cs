@@ -12,8 +12,8 @@ public class ArratWindow : MonoBehaviour {
 
 	public ItemGenerateWindow itemGenerateWindow;
 
-	public void ShowText(int num) {
-		type = num;
+	public void ShowText(int messageType) {
+		type = messageType;
 		setting.soundController.SoundPlay(3);
 		switch (type) {
 			case 0:

@@ -97,17 +97,17 @@ public class ItemGenerateWindow : MonoBehaviour {
 		// from this draw.
 		int baseLevel = PlayerPrefs.GetInt("armar_BaseLevel_"+ItemData.ArmarDatas[altachIndex,1]);
 		
-		int temp = UnityEngine.Random.Range(0,10000);
+		int levelRoll = UnityEngine.Random.Range(0,10000);
 		
 		// Out of 10000: 0-9399 gives +1, 9400-9824 gives +2, 9825-9949 gives +3, and 9950-9999
 		// gives +4.
-		if(temp < 9400){
+		if(levelRoll < 9400){
 			// 94%で1upさせる
 			baseLevel ++;
-		}else if(temp < 9825){
+		}else if(levelRoll < 9825){
 			// 4.25で2upさせる
 			baseLevel +=2;
-		}else if(temp < 9950){
+		}else if(levelRoll < 9950){
 			// 1.25で3upさせる
 			baseLevel +=3;
 		}else{

@@ -43,13 +43,13 @@ public class ItemPlate : MonoBehaviour {
 	
 		itemText.text = string.Empty;
 
-		int cns =0;
+		int effectCount =0;
 
 		for (int index = 0; index < 4; index++) {
 			
 			if(ItemData.ArmarDatas[itemID,index*3+2]!=-1){
 				
-				if(cns!=0){
+				if(effectCount!=0){
 					itemText.text += "\n";
 				}
 				
@@ -71,7 +71,7 @@ public class ItemPlate : MonoBehaviour {
 				
 				itemText.text += AbirtyText.BuildAbirtyText(ItemData.ArmarDatas[itemID,index*3+2],calc);
 				
-				cns++;
+				effectCount++;
 			}
 		}
 		

@@ -21,16 +21,16 @@ public class MagicControoler : MonoBehaviour {
 
 	//アクティブ魔法のアイコンを生成して出現モーションを再生する
 	public void ShowMagicIcon(){ 
-		int num = 0;
+		int shownCount = 0;
 		for(int i = 0;i < magicIcon.Length;i++){
 			if(PlayerPrefs.HasKey("Abirty" + SkillData.MagicDatas[i,0])){
 				magicIcon[i].gameObject.SetActive(true);//アクティブになっている魔法アイコンのみオブジェをアクティブに
 				magicIcon[i].CheckMagicDo();
-				// Only unlocked spells take a slot, so num counts shown icons and leaves no gaps:
+				// Only unlocked spells take a slot, so shownCount counts shown icons and leaves no gaps:
 				// the third unlocked spell ends at baseY + 220.
-				magicIcon[i].GetComponent<TweenPosition>().to = new Vector3(magicIcon[i].GetComponent<TweenPosition>().to.x,baseY + (num * 110),magicIcon[i].GetComponent<TweenPosition>().to.z);
+				magicIcon[i].GetComponent<TweenPosition>().to = new Vector3(magicIcon[i].GetComponent<TweenPosition>().to.x,baseY + (shownCount * 110),magicIcon[i].GetComponent<TweenPosition>().to.z);
 				magicIcon[i].GetComponent<TweenPosition>().PlayForward();
-				num++;
+				shownCount++;
 				// A saved cast time means the cooldown outlived the session, so the countdown
 				// resumes from the stored moment instead of starting fresh.
 				if(PlayerPrefs.HasKey("MagicRetyageTime" + magicIcon[i].ID)){//再使用待ち時間の途中ならそこから再使用起動カウントスタート
