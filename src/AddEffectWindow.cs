@@ -21,7 +21,7 @@ public class AddEffectWindow : MonoBehaviour {
 		addEffectText.text=string.Empty;
 		for(int i=0;i<GlobalParam.abirtyBunas.Length;i++){
 			// Zero values are skipped. Negative values are still listed.
-			if(GlobalParam.abirtyBunas[i]!=0 && !CheckShowFlg(i)){
+			if(GlobalParam.abirtyBunas[i]!=0 && !CheckHideFlg(i)){
 				if(hitFlg){
 					addEffectText.text+="\n";
 				}else{
@@ -38,7 +38,7 @@ public class AddEffectWindow : MonoBehaviour {
 	/// Returns true when the ID is in checkID, which means it must be hidden. The check is a linear
 	/// scan of 13 entries.
 	/// </summary>
-	bool CheckShowFlg(int id){
+	bool CheckHideFlg(int id){
 		bool check=false;
 		for(int i=0;i<checkID.Length;i++){
 			if(id==checkID[i]){
