@@ -143,7 +143,7 @@ public class YouseiWindow : MonoBehaviour {
 			GetGold(tmpADGold);
 				break;
 		case(1)://魔法石を渡す
-				GenNum();
+				GetGem();
 				break;
 		case(2):
 				PlayerPrefs.SetInt("ParkPoint",PlayerPrefs.GetInt("ParkPoint")+20);
@@ -175,7 +175,7 @@ public class YouseiWindow : MonoBehaviour {
 	}
 
 	//魔法石の配置処理
-	void GenNum(){
+	void GetGem(){
 		Vector3 pos = new Vector3(0,0,0);
 		GameObject particle = Instantiate(setting.dropGem,pos,setting.dropGem.transform.rotation);
 		particle.GetComponent<ParticleSystem>().maxParticles = 5;
