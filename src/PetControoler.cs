@@ -102,7 +102,7 @@ public class PetControoler : MonoBehaviour {
 			// the percentage bonus at index 27.
 			_atk = _atk * (1 + (PlayerPrefs.GetInt("PlayerSkill0") - 1) * 0.5d) * 6;
 			_atk += _atk * GlobalParam.abirtyBunas[27] / 100;
-			GameObject skillObj = Instantiate(characterControoler.setting.petSkillAttackEff,normalAttackEff.transform.position,characterControoler.setting.petSkillAttackEff.transform.rotation) as GameObject;
+			GameObject skillObj = Instantiate(characterControoler.setting.petSkillAttackEff,normalAttackEff.transform.position,characterControoler.setting.petSkillAttackEff.transform.rotation);
 			MulchHit mulchHit = skillObj.AddComponent<MulchHit>();
 			// One hit on target -1 with the flag false goes to that slot index through
 			// CharacterControoler.DoAttack, then the effect object clears itself.

@@ -171,7 +171,7 @@ public class PetListPlate : MonoBehaviour {
 					effText = "[ffee88]" + PetData.PetSkillNameEN [ID] + "[-] 解锁";
 			}
 	
-			GameObject upGreadLabel = (GameObject)Instantiate (petWindow.setting.UpGreadLabel);						
+			GameObject upGreadLabel = Instantiate (petWindow.setting.UpGreadLabel);						
 			upGreadLabel.transform.parent = petWindow.gameObject.transform;		
 			upGreadLabel.GetComponent<UILabel> ().text = effText;
 			upGreadLabel.transform.localScale = new Vector3 (1, 1, 1);	

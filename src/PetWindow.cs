@@ -101,7 +101,7 @@ public class PetWindow : MonoBehaviour {
 			// useFlg chooses the tab. When true it lists abilities that already have a PetAbirty
 			// key, and when false it lists those still locked.
 			if ((useFlg && PlayerPrefs.HasKey ("PetAbirty" + i)) || (!useFlg && !PlayerPrefs.HasKey ("PetAbirty" + i))) {
-				GameObject temporary = (GameObject)Instantiate (generatePlate);
+				GameObject temporary = Instantiate (generatePlate);
 				temporary.transform.parent = gridObj.transform;										
 				temporary.transform.localScale = new Vector3 (1, 1, 1);
 

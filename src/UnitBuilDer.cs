@@ -147,11 +147,11 @@ public class UnitBuilDer : MonoBehaviour
 		GameObject prefab;
 		if(GlobalParam.playerSex == 0){
 			prefab = Resources.Load ("Avater/Base/Player_men") as GameObject;			
-			obj = Instantiate(prefab,avaterPos,Quaternion.Euler(avaterRotation)) as GameObject;
+			obj = Instantiate(prefab,avaterPos,Quaternion.Euler(avaterRotation));
 			obj.GetComponent<AvaterBuilder>().AverterShow();
 		}else{
 			prefab = Resources.Load ("Avater/Base/Player_Garl") as GameObject;
-			obj = Instantiate(prefab,avaterPos,Quaternion.Euler(avaterRotation)) as GameObject;
+			obj = Instantiate(prefab,avaterPos,Quaternion.Euler(avaterRotation));
 			obj.GetComponent<AvaterBuilder>().AverterShow();
 		}
 
