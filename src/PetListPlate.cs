@@ -288,10 +288,9 @@ public class PetListPlate : MonoBehaviour {
 
 		int levelValue = level + buyCount;
 
-		double returnValue = petWindow.setting.Floor(((petWindow.setting.Pow(levelValue,3) / 90) + levelValue) * 0.8);
+		return petWindow.setting.Floor(((petWindow.setting.Pow(levelValue,3) / 90) + levelValue) * 0.8);
 				
 		
-		return returnValue;
 	}
 	
 	public void DoButton ()
