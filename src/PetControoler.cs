@@ -51,13 +51,13 @@ public class PetControoler : MonoBehaviour {
 			// resets without an attack.
 			if(characterControoler.setting.enemyControoler[i] != null && characterControoler.setting.enemyControoler[i].stanbyFlg){
 				target = i;
-				ShoeNormalAttackEff();
+				ShowNormalAttackEff();
 				break;
 			}
 		}
 	}
 
-	void ShoeNormalAttackEff(){
+	void ShowNormalAttackEff(){
 		dragomnAnimation.Play("bite");
 		if(GlobalParam.PetBustBunas > 0){
 			Invoke("PlayIdel",0.3f);

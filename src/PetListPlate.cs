@@ -308,9 +308,9 @@ public class PetListPlate : MonoBehaviour {
 				
 				// long.Parse throws if this key was never saved as a number, so it must be set up
 				// before a purchase.
-				long lTime = long.Parse(PlayerPrefs.GetString ("GiftMissonProgress5"));//ミッションの進行度合を読み込み
-				lTime = lTime + buyCount;
-				PlayerPrefs.SetString ("GiftMissonProgress5", lTime.ToString ());//進行度合を保存
+				long missionProgress = long.Parse(PlayerPrefs.GetString ("GiftMissonProgress5"));//ミッションの進行度合を読み込み
+				missionProgress = missionProgress + buyCount;
+				PlayerPrefs.SetString ("GiftMissonProgress5", missionProgress.ToString ());//進行度合を保存
 				
 				
 				petWindow.goldLabel.text = GlobalParam.NumChangeString (GlobalParam.haveGold);

@@ -101,15 +101,15 @@ public class PetWindow : MonoBehaviour {
 			// useFlg chooses the tab. When true it lists abilities that already have a PetAbirty
 			// key, and when false it lists those still locked.
 			if ((useFlg && PlayerPrefs.HasKey ("PetAbirty" + i)) || (!useFlg && !PlayerPrefs.HasKey ("PetAbirty" + i))) {
-				GameObject temporary = Instantiate (generatePlate);
-				temporary.transform.parent = gridObj.transform;										
-				temporary.transform.localScale = new Vector3 (1, 1, 1);
+				GameObject plate = Instantiate (generatePlate);
+				plate.transform.parent = gridObj.transform;										
+				plate.transform.localScale = new Vector3 (1, 1, 1);
 
-				temporary.GetComponent<PetListPlate> ().ID = i;
+				plate.GetComponent<PetListPlate> ().ID = i;
 			
-				temporary.GetComponent<PetListPlate> ().plateType = 1;
-				temporary.GetComponent<PetListPlate> ().petWindow = this;
-				temporary.GetComponent<PetListPlate> ().InstancePlate ();
+				plate.GetComponent<PetListPlate> ().plateType = 1;
+				plate.GetComponent<PetListPlate> ().petWindow = this;
+				plate.GetComponent<PetListPlate> ().InstancePlate ();
 			}
 		
 		}
