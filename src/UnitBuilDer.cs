@@ -9,7 +9,7 @@ using UnityEngine;
 public class UnitBuilDer : MonoBehaviour
 {
 	public Vector3 avaterPos;
-	private GameObject obj;
+	private GameObject avater;
 	public Vector3 avaterRotation;
 
 	public UILabel nameLabel;
@@ -142,24 +142,24 @@ public class UnitBuilDer : MonoBehaviour
 	/// Any previous avatar is destroyed first so a sex change never leaves two models in the scene.
 	/// </summary>
 	void ShowBaseAvater(){
-		if(obj != null)Destroy(obj);
+		if(avater != null)Destroy(avater);
 
 		GameObject prefab;
 		if(GlobalParam.playerSex == 0){
 			prefab = Resources.Load ("Avater/Base/Player_men") as GameObject;			
-			obj = Instantiate(prefab,avaterPos,Quaternion.Euler(avaterRotation));
-			obj.GetComponent<AvaterBuilder>().AverterShow();
+			avater = Instantiate(prefab,avaterPos,Quaternion.Euler(avaterRotation));
+			avater.GetComponent<AvaterBuilder>().AverterShow();
 		}else{
 			prefab = Resources.Load ("Avater/Base/Player_Garl") as GameObject;
-			obj = Instantiate(prefab,avaterPos,Quaternion.Euler(avaterRotation));
-			obj.GetComponent<AvaterBuilder>().AverterShow();
+			avater = Instantiate(prefab,avaterPos,Quaternion.Euler(avaterRotation));
+			avater.GetComponent<AvaterBuilder>().AverterShow();
 		}
 
 		// The preview model is the in-game player prefab. Its control scripts are disabled so it
 		// only stands in Idle.
-		obj.GetComponent<PlayerControoler>().enabled = false;
-		obj.GetComponent<CharacterControoler>().enabled = false;
-		obj.GetComponent<Animator>().Play ("Idle");
+		avater.GetComponent<PlayerControoler>().enabled = false;
+		avater.GetComponent<CharacterControoler>().enabled = false;
+		avater.GetComponent<Animator>().Play ("Idle");
 	}
 
 	public void SexChange(){
@@ -201,7 +201,7 @@ public class UnitBuilDer : MonoBehaviour
 			if(faceNum > 4){
 				faceNum = 0;
 			}
-			obj.GetComponent<AvaterBuilder>().InstanceAvater(0,faceNum);
+			avater.GetComponent<AvaterBuilder>().InstanceAvater(0,faceNum);
 			faceLabel.text = "Face-" + faceNum;
 			PlayerPrefs.SetInt("QuipedArmer0_" + GlobalParam.playerDataIndex,faceNum);
 		}
@@ -214,7 +214,7 @@ public class UnitBuilDer : MonoBehaviour
 			if(faceNum < 0){
 				faceNum = 4;
 			}
-			obj.GetComponent<AvaterBuilder>().InstanceAvater(0,faceNum);
+			avater.GetComponent<AvaterBuilder>().InstanceAvater(0,faceNum);
 			faceLabel.text = "Face-" + faceNum;
 			PlayerPrefs.SetInt("QuipedArmer0_" + GlobalParam.playerDataIndex,faceNum);
 		}
@@ -229,10 +229,10 @@ public class UnitBuilDer : MonoBehaviour
 			}
 			// Swapping hair builds a new hair object, so the hair colour is applied again
 			// afterwards.
-			obj.GetComponent<AvaterBuilder>().InstanceAvater(1,hearNum);
+			avater.GetComponent<AvaterBuilder>().InstanceAvater(1,hearNum);
 			heirLabel.text = "Hair-" + hearNum;
 			PlayerPrefs.SetInt("QuipedArmer1_" + GlobalParam.playerDataIndex,hearNum);
-			obj.GetComponent<AvaterBuilder>().ChangeHearColor();
+			avater.GetComponent<AvaterBuilder>().ChangeHearColor();
 		}
 	}
 
@@ -243,10 +243,10 @@ public class UnitBuilDer : MonoBehaviour
 			if(hearNum < 0){
 				hearNum = 4;
 			}
-			obj.GetComponent<AvaterBuilder>().InstanceAvater(1,hearNum);
+			avater.GetComponent<AvaterBuilder>().InstanceAvater(1,hearNum);
 			heirLabel.text = "Hair-" + hearNum;
 			PlayerPrefs.SetInt("QuipedArmer1_" + GlobalParam.playerDataIndex,hearNum);
-			obj.GetComponent<AvaterBuilder>().ChangeHearColor();
+			avater.GetComponent<AvaterBuilder>().ChangeHearColor();
 		}
 	}
 
@@ -263,7 +263,7 @@ public class UnitBuilDer : MonoBehaviour
 			}
 			heirColorLabel.text = "Hair Color-" + hearColorNum;
 			PlayerPrefs.SetInt("HeirColor" + GlobalParam.playerDataIndex,hearColorNum);
-			obj.GetComponent<AvaterBuilder>().ChangeHearColor();
+			avater.GetComponent<AvaterBuilder>().ChangeHearColor();
 		}
 	}
 
@@ -277,7 +277,7 @@ public class UnitBuilDer : MonoBehaviour
 			}
 			heirColorLabel.text = "Hair Color-" + hearColorNum;
 			PlayerPrefs.SetInt("HeirColor" + GlobalParam.playerDataIndex,hearColorNum);
-			obj.GetComponent<AvaterBuilder>().ChangeHearColor();
+			avater.GetComponent<AvaterBuilder>().ChangeHearColor();
 		}
 	}
 
@@ -320,7 +320,7 @@ public class UnitBuilDer : MonoBehaviour
 	/// </summary>
 	public void YesButton(){
 		soundController.SoundPlay(1);
-		obj.SetActive(false);
+		avater.SetActive(false);
 		blackFeed.GetComponent<TweenAlpha>().PlayReverse();
 		GlobalParam.prestageFlg = false;
 		Invoke("SeanChange",2.0f);
