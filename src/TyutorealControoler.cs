@@ -65,10 +65,10 @@ public class TyutorealControoler : MonoBehaviour {
 	};
 
 	//指定チュートリアルを表示
-	public void CallShowText(int num){
+	public void CallShowText(int id){
 		// Every ID except 1 and 7 opens the text window; 1 and 7 only switch on hand pointers.
 		clickActive = false;
-		nowID = num;
+		nowID = id;
 		switch(nowID){
 		case(0):
 			// tmpStep is put back into nowStep on close; ID 8 neither saves nor restores it.
@@ -291,20 +291,20 @@ public class TyutorealControoler : MonoBehaviour {
 
 	}
 
-	void ShowText(int num){
-		nowTextNum = num;
+	void ShowText(int textNum){
+		nowTextNum = textNum;
 		// Leaving the ID's block in either direction closes the tutorial, so Back on the first
 		// page closes it just as Next on the last page does.
-		if(num >= 0 && num < TyutorealTextJP.GetLength(0)){
-			if(int.Parse(TyutorealTextJP[num,1]) != nowID){
+		if(textNum >= 0 && textNum < TyutorealTextJP.GetLength(0)){
+			if(int.Parse(TyutorealTextJP[textNum,1]) != nowID){
 				CloseTyutorealList();
 			}else{
 				// langage 0 picks Japanese; any other value reads the second table at the same row
 				// index, so both tables must keep the same row count and order.
 				if(GlobalParam.langage == 0){
-					TextLabel.text = TyutorealTextJP[num,0];
+					TextLabel.text = TyutorealTextJP[textNum,0];
 				}else{
-					TextLabel.text = TyutorealTextEN[num,0];
+					TextLabel.text = TyutorealTextEN[textNum,0];
 				}
 
 			}
